@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class RadialMenuActivitySet : MonoBehaviour
+{
+    public MainMenuManager.SubMenuSection section;
+}

@@ -1,0 +1,17 @@
+using UnityEngine;
+using System.Globalization;
+
+namespace VELVATIX.Trampoline
+{
+	public static class HexToColor
+	{
+		public static Color ColorFromHexString(string theString)
+		{
+			byte r = byte.Parse(theString.Substring(0,2), NumberStyles.HexNumber);
+			byte g = byte.Parse(theString.Substring(2,2), NumberStyles.HexNumber);
+			byte b = byte.Parse(theString.Substring(4,2), NumberStyles.HexNumber);
+			
+			return new Color32(r,g,b,255);
+		}
+	}
+}

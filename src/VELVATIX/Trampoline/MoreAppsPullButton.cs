@@ -1,0 +1,15 @@
+using UnityEngine;
+
+namespace VELVATIX.Trampoline
+{
+	public class MoreAppsPullButton : Button
+	{
+		public MoreAppsViewController moreAppsViewController;
+		
+		
+		public override void Pressed ()
+		{
+			moreAppsViewController.Pull();
+		}
+	}
+}
