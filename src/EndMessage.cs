@@ -5,7 +5,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
-using ChoiceEventSystem;
 
 [RequireComponent (typeof (AudioSource))]
 public class EndMessage : MonoBehaviour {

@@ -41,4 +41,9 @@ public partial class FXOnClick : MonoBehaviour {
 
         clip.Play();
     }
+    void PlayGAFAnimation() {
+        if (anim == null) return;
+
+        anim.gotoAndPlay(0);
+    }
 }

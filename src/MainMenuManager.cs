@@ -5,7 +5,7 @@ public class MainMenuManager : MonoBehaviour {
 
 	//Declaring enums
 	public enum MainMenuSection{MAINMENU, PARENTS};
-	public enum SubMenuSection{RAMPANDROLL, SHADOWPLAY, GEARUP, WEATHERCONTROL, WATERWAYS};
+	public enum SubMenuSection{RAMPANDROLL, SHADOWPLAY, GEARUP, WEATHERCONTROL, WATERWAYS, Space};
 
 	//Make MainMenuManager into single instances
 	public static MainMenuManager Instance;

@@ -9,7 +9,7 @@ namespace VELVATIX.Trampoline
 		//Callsigns
 		public bool hasFinishedPopulatingCallsigns;
 		//Station Information
-		public bool hasFinishedPopulatingStations;
+		public bool hasFinishedPopulatingStations { get { return hasFinishedPopulatingData; } }
         //Station Texture Download
         public bool hasDownloadedStationTexture;
         //Both
@@ -23,7 +23,7 @@ namespace VELVATIX.Trampoline
 		{
 			public string callSign;
 			public string fullCommonName;
-			public string whiteLogoURL;
+			public string whiteLogoURL { get { return imageURL; } }
 			public string colorLogoURL;
 			public string donateURL;
 			public string tvssURL;

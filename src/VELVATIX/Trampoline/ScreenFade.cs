@@ -8,6 +8,7 @@ namespace VELVATIX.Trampoline
         public Texture2D fadeTexture;		// the texture that will overlay the screen. This can be a black image or a loading graphic
         public bool startClear;
         public int fadeDirection = -1;
+        public static class FadeDirection { public const int In = 1; }
         private float alpha = 1.0f;			// the fading/transparency value
         private float fadeSpeed = 0.5f;		// the fading speed
         private int drawDepth = -1000;		// the texture's order in the draw hierarchy: a low number means it renders on top

@@ -15,7 +15,7 @@ namespace VELVATIX.Trampoline
 
 	public enum State : int
 	{
-	    AllPulled = 0,
+	    AllPulled = 0, Idle = AllPulled,
 	    SupervisionPushed, SupervisionBeingPulled,
 	    SettingsPushed, SettingsBeingPulled,
 	    ParentsPushed, ParentsBeingPulled,

@@ -1,0 +1,1 @@
+static class ExampleProgram { static void Main() { } }

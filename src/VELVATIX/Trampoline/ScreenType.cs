@@ -1,0 +1,7 @@
+/*
+ * Phone or tablet, as UICamera judges by the screen's diagonal.
+ */
+namespace VELVATIX.Trampoline
+{
+	public enum ScreenType { Phone, Tablet }
+}

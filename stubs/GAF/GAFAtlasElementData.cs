@@ -1,0 +1,16 @@
+// Stand-in for a GAF atlas region (custom regions of an asset), written from what src/ calls.
+using System;
+
+namespace GAFInternal.Data
+{
+    [Serializable]
+    public class GAFAtlasElementData
+    {
+        public string name;
+        public float scale = 1f;
+        public float x;
+        public float y;
+        public float width;
+        public float height;
+    }
+}

@@ -1,0 +1,79 @@
+// Stand-in for UnityEngine.AudioSource (plays for its clip's length on the clock; nothing is heard), written from what src/ calls.
+namespace UnityEngine
+{
+    public class AudioSource : Behaviour
+    {
+        bool playing;
+        float start, pausedAt, oneShotEnd = float.NegativeInfinity;
+
+        public AudioClip clip { get; set; }
+        public float volume { get; set; } = 1f;
+        public float pitch { get; set; } = 1f;
+        public bool loop { get; set; }
+        public bool mute { get; set; }
+        public bool playOnAwake { get; set; } = true;
+        public bool isPaused { get; private set; }
+
+        public bool isPlaying => (playing && clip != null && (loop || Time.time < start + clip.length)) || Time.time < oneShotEnd;
+
+        public float time
+        {
+            get
+            {
+                if (isPaused)
+                {
+                    return pausedAt;
+                }
+                if (!isPlaying || clip == null || clip.length <= 0f)
+                {
+                    return 0f;
+                }
+                float t = System.Math.Max(0f, Time.time - start);
+                return loop ? t % clip.length : t;
+            }
+            set => start = Time.time - value;
+        }
+
+        public void Play() => PlayDelayed(0f);
+
+        public void PlayDelayed(float delay)
+        {
+            playing = true;
+            isPaused = false;
+            start = Time.time + delay;
+        }
+
+        public void PlayOneShot(AudioClip clip, float volumeScale = 1f)
+        {
+            if (clip != null)
+            {
+                oneShotEnd = System.Math.Max(oneShotEnd, Time.time + clip.length);
+            }
+        }
+
+        public void Stop()
+        {
+            playing = false;
+            isPaused = false;
+            oneShotEnd = float.NegativeInfinity;
+        }
+
+        public void Pause()
+        {
+            if (isPlaying)
+            {
+                pausedAt = time;
+                playing = false;
+                isPaused = true;
+            }
+        }
+
+        public void UnPause()
+        {
+            if (isPaused)
+            {
+                PlayDelayed(-pausedAt);
+            }
+        }
+    }
+}

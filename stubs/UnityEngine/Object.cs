@@ -1,0 +1,72 @@
+// Stand-in for UnityEngine.Object (base of engine objects: identity, Instantiate, Destroy), written from what src/ calls.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using StandIn;
+
+namespace UnityEngine
+{
+    public class Object
+    {
+        static int nextId;
+        internal bool lcDestroyed;
+        readonly int id = ++nextId;
+        string objName = "";
+
+        public virtual string name { get => objName; set => objName = value; }
+        public HideFlags hideFlags { get; set; }
+        public int GetInstanceID() => id;
+        public override string ToString() => name + " (" + GetType().FullName + ")";
+        public override bool Equals(object o) => o is Object b ? this == b : o == null && !Alive(this);
+        public override int GetHashCode() => id;
+
+        internal static bool Alive(Object o) => o is not null && !o.lcDestroyed;
+        public static bool operator ==(Object a, Object b)
+        {
+            bool la = Alive(a), lb = Alive(b);
+            return la || lb ? ReferenceEquals(a, b) : true;
+        }
+        public static bool operator !=(Object a, Object b) => !(a == b);
+        public static implicit operator bool(Object o) => Alive(o);
+
+        public static T Instantiate<T>(T original) where T : Object => (T)Cloner.Clone(original, null, false, null, null);
+        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Cloner.Clone(original, parent, false, null, null);
+        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object => (T)Cloner.Clone(original, parent, worldPositionStays, null, null);
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Cloner.Clone(original, null, false, position, rotation);
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object => (T)Cloner.Clone(original, parent, false, position, rotation);
+        public static Object Instantiate(Object original) => Cloner.Clone(original, null, false, null, null);
+        public static Object Instantiate(Object original, Transform parent) => Cloner.Clone(original, parent, false, null, null);
+        public static Object Instantiate(Object original, Transform parent, bool worldPositionStays) => Cloner.Clone(original, parent, worldPositionStays, null, null);
+        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Cloner.Clone(original, null, false, position, rotation);
+        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) => Cloner.Clone(original, parent, false, position, rotation);
+
+        public static void Destroy(Object obj) => Destroy(obj, 0f);
+        public static void Destroy(Object obj, float t)
+        {
+            if (Alive(obj)) Host.QueueDestroy(obj, Time.time + Math.Max(0f, t));
+        }
+        public static void DestroyImmediate(Object obj) => Host.DestroyNow(obj);
+        public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) => Host.DestroyNow(obj);
+
+        public static void DontDestroyOnLoad(Object target)
+        {
+            var go = target as GameObject ?? (target as Component)?.gameObject;
+            if (Alive(go)) go.transform.root.gameObject.keep = true;
+        }
+
+        public static T FindObjectOfType<T>() where T : Object => FindObjectsOfType<T>().FirstOrDefault();
+        public static Object FindObjectOfType(Type type) => FindObjectsOfType(type).FirstOrDefault();
+        public static T[] FindObjectsOfType<T>() where T : Object => FindObjectsOfType(typeof(T)).Cast<T>().ToArray();
+        public static Object[] FindObjectsOfType(Type type)
+        {
+            var found = new List<Object>();
+            foreach (var go in Host.AllObjects.ToList())
+            {
+                if (!go.activeInHierarchy) continue;
+                if (type.IsInstanceOfType(go)) found.Add(go);
+                foreach (var c in go.components) if (type.IsInstanceOfType(c) && Alive(c)) found.Add(c);
+            }
+            return found.ToArray();
+        }
+    }
+}

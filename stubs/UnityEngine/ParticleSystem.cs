@@ -1,0 +1,97 @@
+// Stand-in for UnityEngine.ParticleSystem (play state, emitted particle count and module settings kept; nothing is simulated or drawn), written from what src/ calls.
+namespace UnityEngine
+{
+    public class ParticleSystem : Component
+    {
+        bool emissionEnabled = true, collisionEnabled;
+        MinMaxCurve rate = 10f;
+
+        public bool isPlaying { get; private set; }
+        public bool isPaused { get; private set; }
+        public bool isStopped => !isPlaying && !isPaused;
+        public int particleCount { get; private set; }
+
+        public EmissionModule emission => new EmissionModule(this);
+        public CollisionModule collision => new CollisionModule(this);
+
+        public void Play(bool withChildren = true)
+        {
+            isPlaying = true;
+            isPaused = false;
+        }
+
+        public void Stop(bool withChildren = true)
+        {
+            isPlaying = false;
+            isPaused = false;
+        }
+
+        public void Pause(bool withChildren = true)
+        {
+            isPlaying = false;
+            isPaused = true;
+        }
+
+        public void Clear(bool withChildren = true) => particleCount = 0;
+
+        public void Emit(int count) => particleCount += count;
+
+        public void Emit(EmitParams emitParams, int count) => particleCount += count;
+
+        public struct EmitParams
+        {
+            public Vector3 position { get; set; }
+            public Vector3 velocity { get; set; }
+        }
+
+        public struct MinMaxCurve
+        {
+            public float constant { get; set; }
+
+            public MinMaxCurve(float constant)
+            {
+                this.constant = constant;
+            }
+
+            public static implicit operator MinMaxCurve(float constant) => new MinMaxCurve(constant);
+        }
+
+        public struct EmissionModule
+        {
+            readonly ParticleSystem ps;
+
+            internal EmissionModule(ParticleSystem ps)
+            {
+                this.ps = ps;
+            }
+
+            public bool enabled
+            {
+                get => ps.emissionEnabled;
+                set => ps.emissionEnabled = value;
+            }
+
+            public MinMaxCurve rateOverTime
+            {
+                get => ps.rate;
+                set => ps.rate = value;
+            }
+        }
+
+        public struct CollisionModule
+        {
+            readonly ParticleSystem ps;
+
+            internal CollisionModule(ParticleSystem ps)
+            {
+                this.ps = ps;
+            }
+
+            public bool enabled
+            {
+                get => ps.collisionEnabled;
+                set => ps.collisionEnabled = value;
+            }
+        }
+    }
+}

@@ -1,0 +1,15 @@
+// Stand-in for UnityEngine.SceneManagement.Scene (name and build index), written from what src/ calls.
+namespace UnityEngine.SceneManagement
+{
+    public struct Scene
+    {
+        internal Scene(string name, int buildIndex)
+        {
+            this.name = name;
+            this.buildIndex = buildIndex;
+        }
+
+        public string name { get; }
+        public int buildIndex { get; }
+    }
+}
