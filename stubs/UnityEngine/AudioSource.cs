@@ -67,13 +67,5 @@ namespace UnityEngine
                 isPaused = true;
             }
         }
-
-        public void UnPause()
-        {
-            if (isPaused)
-            {
-                PlayDelayed(-pausedAt);
-            }
-        }
     }
 }

@@ -58,8 +58,6 @@ namespace UnityEngine
             set => fixedAspect = value;
         }
 
-        public void ResetAspect() => fixedAspect = null;
-
         public void Render()
         {
         }

@@ -98,6 +98,15 @@ namespace StandIn
             }
         }
 
+        // As the inspector does: a new component's serialized event fields are created, never null.
+        internal static void CreateEvents(Component c)
+        {
+            for (var t = c.GetType(); t != null && !IsStub(t); t = t.BaseType)
+                foreach (var f in t.GetFields(Flags))
+                    if (typeof(UnityEngine.Events.UnityEventBase).IsAssignableFrom(f.FieldType) && Serialized(f) && f.GetValue(c) == null)
+                        f.SetValue(c, Activator.CreateInstance(f.FieldType));
+        }
+
         static bool Serialized(FieldInfo f)
         {
             if (f.IsDefined(typeof(NonSerializedAttribute), false) || !(f.IsPublic || f.IsDefined(typeof(SerializeField), false))) return false;

@@ -12,26 +12,19 @@ namespace UnityEngine
         public Transform transform => attachedGo?.transform;
         public override string name { get => attachedGo?.name; set { if (attachedGo is not null) attachedGo.name = value; } }
         public string tag { get => attachedGo.tag; set => attachedGo.tag = value; }
-        public bool CompareTag(string t) => attachedGo.CompareTag(t);
 
         public T GetComponent<T>() => attachedGo.GetComponent<T>();
         public Component GetComponent(Type type) => attachedGo.GetComponent(type);
         public T[] GetComponents<T>() => attachedGo.GetComponents<T>();
-        public Component[] GetComponents(Type type) => attachedGo.GetComponents(type);
         public T GetComponentInChildren<T>() => attachedGo.GetComponentInChildren<T>();
         public T GetComponentInChildren<T>(bool includeInactive) => attachedGo.GetComponentInChildren<T>(includeInactive);
-        public Component GetComponentInChildren(Type type) => attachedGo.GetComponentInChildren(type);
         public T[] GetComponentsInChildren<T>() => attachedGo.GetComponentsInChildren<T>();
         public T[] GetComponentsInChildren<T>(bool includeInactive) => attachedGo.GetComponentsInChildren<T>(includeInactive);
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) => attachedGo.GetComponentsInChildren(type, includeInactive);
-        public T GetComponentInParent<T>() => attachedGo.GetComponentInParent<T>();
-        public T[] GetComponentsInParent<T>(bool includeInactive = false) => attachedGo.GetComponentsInParent<T>(includeInactive);
 
         public void SendMessage(string methodName) => attachedGo.SendMessage(methodName);
         public void SendMessage(string methodName, object value) => attachedGo.SendMessage(methodName, value);
         public void SendMessage(string methodName, SendMessageOptions options) => attachedGo.SendMessage(methodName, options);
         public void SendMessage(string methodName, object value, SendMessageOptions options) => attachedGo.SendMessage(methodName, value, options);
         public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) => attachedGo.SendMessageUpwards(methodName, value, options);
-        public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) => attachedGo.BroadcastMessage(methodName, value, options);
     }
 }

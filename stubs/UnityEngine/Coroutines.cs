@@ -13,9 +13,9 @@ namespace StandIn
 
         internal static void Clear() => all.Clear();
 
-        internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine, string method)
+        internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine)
         {
-            var c = new Coroutine { owner = owner, root = routine, method = method };
+            var c = new Coroutine { owner = owner };
             c.stack.Push(routine);
             all.Add(c);
             Advance(c);

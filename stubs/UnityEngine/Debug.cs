@@ -1,5 +1,4 @@
 // Stand-in for UnityEngine.Debug (messages recorded in StandIn.Host.Log), written from what src/ calls.
-using System;
 using StandIn;
 
 namespace UnityEngine
@@ -7,15 +6,8 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) => Host.Record("Log", message);
-        public static void Log(object message, Object context) => Host.Record("Log", message);
         public static void LogWarning(object message) => Host.Record("Warning", message);
-        public static void LogWarning(object message, Object context) => Host.Record("Warning", message);
         public static void LogError(object message) => Host.Record("Error", message);
-        public static void LogError(object message, Object context) => Host.Record("Error", message);
-        public static void LogException(Exception exception) => Host.ReportException(exception);
-        public static void DrawLine(Vector3 start, Vector3 end) { }
         public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration = 0f, bool depthTest = true) { }
-        public static void DrawRay(Vector3 start, Vector3 dir) { }
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration = 0f, bool depthTest = true) { }
     }
 }

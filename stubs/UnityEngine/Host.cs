@@ -13,7 +13,7 @@ namespace StandIn
     public static class Host
     {
         static readonly List<GameObject> objects = new List<GameObject>();
-        static readonly List<(UObject obj, float at)> pendingDestroys = new List<(UObject, float)>();
+        static readonly List<UObject> pendingDestroys = new List<UObject>();
         static float fixedAccumulator;
 
         public static float FrameTime { get; set; } = 1f / 60f;
@@ -39,7 +39,9 @@ namespace StandIn
 
         public static void Reset(string dataFolder = null)
         {
-            foreach (var go in objects.Where(g => g.transform.parent is null).ToArray()) DestroyNow(go);
+            for (int round = 0; round < 5 && objects.Count > 0; round++)
+                foreach (var go in objects.Where(g => g.transform.parent is null).ToArray()) DestroyNow(go);
+            foreach (var go in objects) { go.lcDestroyed = true; go.components.ForEach(c => c.lcDestroyed = true); }
             objects.Clear();
             pendingDestroys.Clear();
             Coroutines.Clear();
@@ -83,13 +85,12 @@ namespace StandIn
             {
                 Time.frameDelta = FrameTime;
                 Time.unscaledTime += FrameTime;
-                Time.time += FrameTime * Time.timeScale;
+                Time.time += FrameTime;
                 RunStarts();
                 fixedAccumulator += Time.deltaTime;
                 while (fixedAccumulator >= Time.fixedDeltaTime - 1e-6f && Time.fixedDeltaTime > 0f)
                 {
                     fixedAccumulator -= Time.fixedDeltaTime;
-                    Time.fixedTimeNow += Time.fixedDeltaTime;
                     Time.inFixed = true;
                     Broadcast("FixedUpdate");
                     Physics2D.Simulate(Time.fixedDeltaTime);
@@ -103,11 +104,9 @@ namespace StandIn
                 InEndOfFrame = true;
                 Coroutines.Run(true);
                 InEndOfFrame = false;
-                foreach (var d in pendingDestroys.Where(d => d.at <= Time.time + 1e-5f).ToArray())
-                {
-                    pendingDestroys.Remove(d);
-                    DestroyNow(d.obj);
-                }
+                var doomed = pendingDestroys.ToArray();
+                pendingDestroys.Clear();
+                foreach (var d in doomed) DestroyNow(d);
                 SceneManager.RunPending();
                 Input.EndFrame();
             }
@@ -149,7 +148,7 @@ namespace StandIn
 
         internal static void Register(GameObject go) => objects.Add(go);
 
-        internal static void QueueDestroy(UObject obj, float at) => pendingDestroys.Add((obj, at));
+        internal static void QueueDestroy(UObject obj) => pendingDestroys.Add(obj);
 
         internal static void DestroyNow(UObject obj)
         {

@@ -15,13 +15,9 @@ namespace UnityEngine
         public static bool GetMouseButton(int button) => buttons.Contains(button);
         public static bool GetMouseButtonDown(int button) => buttonsDown.Contains(button);
         public static bool GetMouseButtonUp(int button) => buttonsUp.Contains(button);
-        public static bool GetKey(KeyCode key) => keys.Contains(key);
         public static bool GetKeyDown(KeyCode key) => keysDown.Contains(key);
-        public static bool GetKeyUp(KeyCode key) => keysUp.Contains(key);
         public static float GetAxis(string axisName) => axes.TryGetValue(axisName, out var v) ? v : 0f;
-        public static int touchCount => touchList.Count;
         public static Touch[] touches => touchList.ToArray();
-        public static Touch GetTouch(int index) => touchList[index];
 
         internal static void Set<T>(HashSet<T> held, HashSet<T> down, HashSet<T> up, T which, bool pressed)
         {

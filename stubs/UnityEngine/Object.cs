@@ -8,24 +8,16 @@ namespace UnityEngine
 {
     public class Object
     {
-        static int nextId;
         internal bool lcDestroyed;
-        readonly int id = ++nextId;
         string objName = "";
 
         public virtual string name { get => objName; set => objName = value; }
-        public HideFlags hideFlags { get; set; }
-        public int GetInstanceID() => id;
         public override string ToString() => name + " (" + GetType().FullName + ")";
         public override bool Equals(object o) => o is Object b ? this == b : o == null && !Alive(this);
-        public override int GetHashCode() => id;
+        public override int GetHashCode() => System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this);
 
         internal static bool Alive(Object o) => o is not null && !o.lcDestroyed;
-        public static bool operator ==(Object a, Object b)
-        {
-            bool la = Alive(a), lb = Alive(b);
-            return la || lb ? ReferenceEquals(a, b) : true;
-        }
+        public static bool operator ==(Object a, Object b) => ReferenceEquals(a, b) || (!Alive(a) && !Alive(b));
         public static bool operator !=(Object a, Object b) => !(a == b);
         public static implicit operator bool(Object o) => Alive(o);
 
@@ -40,13 +32,11 @@ namespace UnityEngine
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Cloner.Clone(original, null, false, position, rotation);
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) => Cloner.Clone(original, parent, false, position, rotation);
 
-        public static void Destroy(Object obj) => Destroy(obj, 0f);
-        public static void Destroy(Object obj, float t)
+        public static void Destroy(Object obj)
         {
-            if (Alive(obj)) Host.QueueDestroy(obj, Time.time + Math.Max(0f, t));
+            if (Alive(obj)) Host.QueueDestroy(obj);
         }
         public static void DestroyImmediate(Object obj) => Host.DestroyNow(obj);
-        public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) => Host.DestroyNow(obj);
 
         public static void DontDestroyOnLoad(Object target)
         {

@@ -8,7 +8,6 @@ namespace UnityEngine
 
         public bool isPlaying { get; private set; }
         public bool isPaused { get; private set; }
-        public bool isStopped => !isPlaying && !isPaused;
         public int particleCount { get; private set; }
 
         public EmissionModule emission => new EmissionModule(this);

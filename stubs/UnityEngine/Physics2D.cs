@@ -43,18 +43,19 @@ namespace UnityEngine
             foreach (var b in bodies) b.Step(step);
 
             var now = new List<(Collider2D a, Collider2D b, bool trigger)>();
-            for (int i = 0; i < colliders.Count; i++)
+            var info = colliders.Select(c => (c, body: c.attachedRigidbody, shape: c.Shape())).ToList();
+            for (int i = 0; i < info.Count; i++)
             {
-                for (int j = i + 1; j < colliders.Count; j++)
+                var (a, ba, sa) = info[i];
+                if (ba != null && !ba.simulated) ba = null;
+                for (int j = i + 1; j < info.Count; j++)
                 {
-                    Collider2D a = colliders[i], c = colliders[j];
-                    Rigidbody2D ba = a.attachedRigidbody, bc = c.attachedRigidbody;
-                    if (ba != null && !ba.simulated) ba = null;
+                    var (c, bc, sc) = info[j];
                     if (bc != null && !bc.simulated) bc = null;
                     if (ReferenceEquals(ba, bc)) continue;
                     bool trigger = a.isTrigger || c.isTrigger;
                     if (!trigger && !(ba != null && ba.Dynamic) && !(bc != null && bc.Dynamic)) continue;
-                    if (Shape2D.Overlap(a.Shape(), c.Shape())) now.Add((a, c, trigger));
+                    if (Shape2D.Overlap(sa, sc)) now.Add((a, c, trigger));
                 }
             }
             var old = contacts;

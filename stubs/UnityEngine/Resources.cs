@@ -7,8 +7,6 @@ namespace UnityEngine
 {
     public static class Resources
     {
-        public static Object Load(string path) => Load(path, typeof(Object));
-        public static T Load<T>(string path) where T : Object => Load(path, typeof(T)) as T;
         public static Object Load(string path, Type systemTypeInstance)
         {
             if (!systemTypeInstance.IsAssignableFrom(typeof(TextAsset))) return null;
@@ -16,7 +14,7 @@ namespace UnityEngine
             var dir = Path.GetDirectoryName(full);
             if (!Directory.Exists(dir)) return null;
             var file = Directory.GetFiles(dir, Path.GetFileName(full) + ".*").OrderBy(f => f, StringComparer.Ordinal).FirstOrDefault();
-            return file == null ? null : new TextAsset(File.ReadAllBytes(file)) { name = Path.GetFileName(full) };
+            return file == null ? null : new TextAsset(File.ReadAllText(file)) { name = Path.GetFileName(full) };
         }
     }
 }

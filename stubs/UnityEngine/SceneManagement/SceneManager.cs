@@ -17,7 +17,6 @@ namespace UnityEngine.SceneManagement
         public static void LoadScene(string sceneName) => Request(sceneName, null);
         public static void LoadScene(int sceneBuildIndex) => Request(sceneBuildIndex, null);
         public static AsyncOperation LoadSceneAsync(string sceneName) => Request(sceneName, new AsyncOperation());
-        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex) => Request(sceneBuildIndex, new AsyncOperation());
 
         static AsyncOperation Request(int index, AsyncOperation op)
         {
@@ -50,7 +49,6 @@ namespace UnityEngine.SceneManagement
             pending = null;
             foreach (var go in Host.AllObjects.Where(g => g.transform.parent is null && !g.keep)) Host.DestroyNow(go);
             active = new Scene(p.name, p.index);
-            Time.levelLoadTime = Time.time;
             if (Host.SceneBuilders.TryGetValue(p.name, out var build)) build();
             if (p.op != null) p.op.isDone = true;
         }

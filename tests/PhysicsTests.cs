@@ -1,0 +1,405 @@
+// Jobs 34-37: forces, despawning, physics events, drawing in the world.
+using System.Linq;
+using StandIn;
+using UnityEngine;
+using UnityEngine.Events;
+using Xunit;
+
+public class PhysicsTests : GameTest
+{
+    static Rigidbody2D Ball(float x, float y, float vx = 0f, float vy = 0f, float r = 0.25f)
+    {
+        var go = new GameObject("Ball");
+        go.transform.position = new Vector3(x, y, 0f);
+        var body = go.AddComponent<Rigidbody2D>();
+        go.AddComponent<CircleCollider2D>().radius = r;
+        body.velocity = new Vector2(vx, vy);
+        return body;
+    }
+
+    static T Box<T>(float x, float y, float w, float h, bool trigger = false, int layer = 0) where T : Component
+    {
+        var go = new GameObject(typeof(T).Name) { layer = layer };
+        go.transform.position = new Vector3(x, y, 0f);
+        var box = go.AddComponent<BoxCollider2D>();
+        box.size = new Vector2(w, h);
+        box.isTrigger = trigger;
+        return go.GetComponent<T>() ?? go.AddComponent<T>();
+    }
+
+    static UnityEvent Counted(int[] count, int i)
+    {
+        var e = new UnityEvent();
+        e.AddListener(() => count[i]++);
+        return e;
+    }
+
+    static Camera MainCamera()
+    {
+        var cam = Make<Camera>("Main Camera");
+        cam.gameObject.tag = "MainCamera";
+        cam.orthographic = true;
+        cam.transform.position = new Vector3(0f, 0f, -10f);
+        return cam;
+    }
+
+    // Screen point of a world point for the 1024x768 screen and an orthographic size of 5.
+    static Vector3 At(float x, float y) => new Vector3(512f + x * 76.8f, 384f + y * 76.8f, 0f);
+
+    [Fact]
+    public void ZonesSpeedUpToTargetAndDragOnlyAlongTheirDirection()
+    {
+        var zone = Box<AccelerationZone>(0f, 0f, 100f, 100f, true);
+        zone.accelerationRate = 0.5f;
+        zone.targetSpeed = 2f;
+        var heavy = Ball(0f, 0f);
+        heavy.mass = 3f;
+        var drag = Box<DirectionalDrag>(1000f, 0f, 100f, 100f, true);
+        drag.useX = true;
+        drag.dragDirection = new Vector2(1f, 0f);
+        drag.dragCoefficientX = 5f;
+        var along = Ball(1000f, 10f, 2f, 1f);
+        var against = Ball(1000f, -10f, -2f, 1f);
+
+        Host.Advance(1f);
+
+        Assert.Equal(zone.targetSpeed, heavy.velocity.x, 4);
+        Assert.InRange(along.velocity.x, 0.01f, 1.9f);
+        Assert.Equal(1f, along.velocity.y);
+        Assert.Equal(-2f, against.velocity.x);
+        AssertNoErrors();
+    }
+
+    [Fact]
+    public void ConstantMovementHoldsFlaggedAxesAndSpeedLimitCapsAndJostles()
+    {
+        var moved = Ball(0f, 0f, 0f, 1f);
+        var cm = moved.gameObject.AddComponent<ConstantMovement>();
+        cm.x = true;
+        cm.velocity = new Vector2(3f, 7f);
+
+        var go = new GameObject("Limited");
+        go.SetActive(false);
+        var body = go.AddComponent<Rigidbody2D>();
+        var limit = go.AddComponent<SpeedLimit>();
+        limit.startVelocity = new Vector2(1f, 0f);
+        limit.maxVelocity = 2f;
+        limit.minVelocity = 0.5f;
+        go.SetActive(true);
+        Assert.Equal(limit.startVelocity, body.velocity);
+
+        body.velocity = new Vector2(10f, 0f);
+        Host.Step(3);
+        Assert.Equal(new Vector2(3f, 1f), moved.velocity);
+        Assert.Equal(limit.maxVelocity, body.velocity.magnitude, 4);
+
+        body.velocity = Vector2.zero;
+        Host.Step(3);
+        Assert.True(body.velocity.x > 0f && body.velocity.y >= 0f && body.velocity.magnitude < limit.minVelocity);
+        AssertNoErrors();
+    }
+
+    [Theory]
+    [InlineData(5f, 8, true)]
+    [InlineData(0.5f, 8, false)]
+    [InlineData(5f, 9, false)]
+    public void StickToSurfacePressesFastBodiesOntoGroundOnItsLayers(float speed, int groundLayer, bool pressed)
+    {
+        Box<BoxCollider2D>(0f, -2f, 50f, 1f, false, groundLayer);
+        var body = Ball(0f, 0f, speed, 0f);
+        var stick = body.gameObject.AddComponent<StickToSurface>();
+        stick.stickForce = 1f;
+        stick.speedThreshold = 1f;
+        stick.collisionLayers = 1 << 8;
+
+        Host.Step(3);
+
+        Assert.Equal(pressed, body.velocity.y < 0f);
+        AssertNoErrors();
+    }
+
+    [Fact]
+    public void ImpulseOnCollisionPushesUpOncePerContact()
+    {
+        var pad = Box<ImpulseOnCollision>(0f, 0f, 2f, 1f);
+        pad.impulseForce = 50f;
+        var ball = Ball(0f, 0.6f);
+        ball.mass = 2f;
+
+        Host.Advance(0.2f);
+
+        Assert.Equal(pad.impulseForce * Time.fixedDeltaTime / ball.mass, ball.velocity.y, 4);
+        AssertNoErrors();
+    }
+
+    [Fact]
+    public void FixInPlacePinsUntilMovementIsAllowedAndCenterOfMassIsSet()
+    {
+        var body = Ball(1f, 2f, 3f, 0f);
+        var fix = body.gameObject.AddComponent<FixInPlace>();
+        var com = body.gameObject.AddComponent<CustomCenterOfMass>();
+        com.centerOfMass = new Vector3(0.5f, -1f, 0f);
+
+        Host.Advance(0.5f);
+        Assert.Equal(new Vector3(1f, 2f, 0f), body.transform.position);
+        Assert.Equal(Vector2.zero, body.velocity);
+        Assert.Equal((Vector2)com.centerOfMass, body.centerOfMass);
+
+        fix.EnableMovement();
+        body.velocity = new Vector2(3f, 0f);
+        Host.Advance(0.5f);
+        Assert.True(body.transform.position.x > 2f);
+        AssertNoErrors();
+    }
+
+    [Fact]
+    public void PoolReusesObjectsAutoDespawnedBelowTheirHeight()
+    {
+        var prefab = new GameObject("Drop");
+        prefab.SetActive(false);
+        prefab.AddComponent<Rigidbody2D>();
+        prefab.AddComponent<AutoDespawn>().despawnHeight = -5f;
+
+        var first = SimplePool.Spawn(prefab, new Vector3(0f, 0f, 0f), Quaternion.identity);
+        Assert.True(first.activeSelf);
+        first.GetComponent<Rigidbody2D>().velocity = new Vector2(0f, -20f);
+        Host.Advance(0.5f);
+        Assert.False(first.activeSelf);
+        Assert.True(first != null);
+
+        var second = SimplePool.Spawn(prefab, new Vector3(3f, 1f, 0f), Quaternion.identity);
+        Assert.Same(first, second);
+        Assert.True(second.activeSelf);
+        Assert.Equal(new Vector3(3f, 1f, 0f), second.transform.position);
+
+        var loose = new GameObject("Loose");
+        loose.transform.position = new Vector3(0f, -6f, 0f);
+        loose.AddComponent<AutoDespawn>().despawnHeight = -5f;
+        Host.Step();
+        Assert.True(loose == null);
+        AssertNoErrors();
+    }
+
+    [Theory]
+    [InlineData(true)]
+    [InlineData(false)]
+    public void DespawnOnCollisionFiresBothEventsAndDespawnsTheOther(bool despawn)
+    {
+        var prefab = new GameObject("Drop");
+        prefab.SetActive(false);
+        prefab.AddComponent<Rigidbody2D>();
+        prefab.AddComponent<CircleCollider2D>().radius = 0.25f;
+        prefab.AddComponent<DespawnEvent>();
+        var floor = Box<DespawnOnCollision>(0f, 0f, 4f, 1f);
+        var count = new int[2];
+        floor.collisionEvent = Counted(count, 0);
+        floor.despawn = despawn;
+
+        var drop = SimplePool.Spawn(prefab, new Vector3(0f, 0.6f, 0f), Quaternion.identity);
+        drop.GetComponent<DespawnEvent>().despawnEvent = Counted(count, 1);
+        Host.Advance(0.2f);
+
+        Assert.Equal(new[] { 1, 1 }, count);
+        Assert.Equal(!despawn, drop.activeSelf);
+        AssertNoErrors();
+    }
+
+    [Fact]
+    public void OverlapDespawnDespawnsWhenMaxOverlapsCrowdIt()
+    {
+        var prefab = new GameObject("Crowded");
+        prefab.SetActive(false);
+        prefab.AddComponent<CircleCollider2D>().radius = 0.5f;
+        prefab.AddComponent<CircleCollider2D>().radius = 1f;
+        prefab.AddComponent<DespawnEvent>();
+        var od = prefab.AddComponent<OverlapDespawn>();
+        od.maxOverlaps = 2;
+        od.checkInterval = 0.5f;
+        od.collisionEvent = new UnityEvent();
+
+        var obj = SimplePool.Spawn(prefab, Vector3.zero, Quaternion.identity);
+        var count = new int[2];
+        obj.GetComponent<OverlapDespawn>().collisionEvent = Counted(count, 0);
+        obj.GetComponent<DespawnEvent>().despawnEvent = Counted(count, 1);
+        Make<CircleCollider2D>("Neighbour").transform.position = new Vector3(1.2f, 0f, 0f);
+        Make<CircleCollider2D>("Far").transform.position = new Vector3(5f, 0f, 0f);
+        Host.Advance(1.1f);
+        Assert.True(obj.activeSelf);
+
+        Make<CircleCollider2D>("Second").transform.position = new Vector3(-1.2f, 0f, 0f);
+        Host.Advance(0.5f);
+        Assert.False(obj.activeSelf);
+        Assert.Equal(new[] { 1, 1 }, count);
+        AssertNoErrors();
+    }
+
+    [Fact]
+    public void CollisionEventsFireEnterStayExitWhileEnabled()
+    {
+        var target = Box<EventOnPhysicsCollision>(0f, 0f, 1f, 1f);
+        var count = new int[3];
+        target.enterEvent = Counted(count, 0);
+        target.stayEvent = Counted(count, 1);
+        target.exitEvent = Counted(count, 2);
+        var ball = Ball(0f, 0.6f);
+
+        Host.Advance(0.2f);
+        ball.position = new Vector2(5f, 0f);
+        Host.Advance(0.1f);
+        Assert.Equal(1, count[0]);
+        Assert.InRange(count[1], 5, 15);
+        Assert.Equal(1, count[2]);
+
+        target.DisableEvents();
+        ball.position = new Vector2(0f, 0.6f);
+        Host.Advance(0.1f);
+        ball.position = new Vector2(5f, 0f);
+        Host.Advance(0.1f);
+        Assert.Equal(1, count[0]);
+        Assert.Equal(1, count[2]);
+        AssertNoErrors();
+    }
+
+    [Theory]
+    [InlineData(true, 1, 1)]
+    [InlineData(false, 2, 4)]
+    public void TriggerEventsFireOncePerFrameWithLimitEvents(bool limit, int enters, int stays)
+    {
+        Host.FrameTime = 3 * Time.fixedDeltaTime;
+        var zone = Box<EventOnPhysicsTrigger>(0f, 0f, 4f, 4f, true);
+        zone.limitEvents = limit;
+        var count = new int[3];
+        zone.enterEvent = Counted(count, 0);
+        zone.stayEvent = Counted(count, 1);
+        zone.exitEvent = Counted(count, 2);
+        Ball(1f, 0f);
+        Ball(-1f, 0f);
+
+        Host.Step();
+
+        Assert.Equal(new[] { enters, stays, 0 }, count);
+        AssertNoErrors();
+    }
+
+    [Theory]
+    [InlineData(-0.5f, 0.9f, 1f, 1f, -5f)]
+    [InlineData(0.5f, 0.9f, 1f, 1f, 5f)]
+    [InlineData(0.5f, 0.9f, 1f, -1f, -5f)]
+    [InlineData(0.5f, 0.9f, 0f, 1f, 5f)]
+    public void DynamicObjectsTurnsFiveDegreesPerContactAndFlipsOnClick(float x, float y, float vx, float vy, float turn)
+    {
+        var wheel = new GameObject("Wheel");
+        wheel.AddComponent<CircleCollider2D>().radius = 1f;
+        wheel.AddComponent<DynamicObjects>();
+        Ball(x, y, vx, vy);
+
+        Host.Advance(0.1f);
+        Assert.Equal(turn, Mathf.DeltaAngle(0f, wheel.transform.eulerAngles.z), 3);
+
+        wheel.SendMessage("OnMouseDown");
+        Assert.Equal(-1f, wheel.transform.localScale.x);
+        AssertNoErrors();
+    }
+
+    [Fact]
+    public void CreateFlowForceLaysSquareSegmentsPointingAlongTheDrag()
+    {
+        MainCamera();
+        var template = Box<AreaEffector2D>(1000f, 1000f, 1f, 1f, true);
+        template.forceMagnitude = 10f;
+        var flow = Make<CreateFlowForce>();
+        flow.segmentTemplate = template.gameObject;
+        var floater = Ball(0.4f, 0.3f, 0f, 0f, 0.05f);
+
+        Host.MousePosition = At(0f, 0f);
+        Host.SetMouseButton(0, true);
+        Host.Step();
+        Host.MousePosition = At(0.8f, 0.6f);
+        Host.Step();
+        Host.MousePosition = At(1.8f, 0.6f);
+        Host.Step();
+        Host.MousePosition = At(2f, 0.6f);
+        Host.Step();
+        Host.SetMouseButton(0, false);
+        Host.Step();
+
+        var segments = Object.FindObjectsOfType<AreaEffector2D>().Where(e => e != template).OrderBy(e => e.transform.position.x).ToArray();
+        Assert.Equal(3, segments.Length);
+        var expected = new[] { (0.4f, 0.3f, 0.8f, 36.87f), (1.3f, 0.6f, 1f, 0f), (1.9f, 0.6f, 0.2f, 0f) };
+        for (int i = 0; i < 3; i++)
+        {
+            var (x, y, side, angle) = expected[i];
+            Assert.Equal(x, segments[i].transform.position.x, 2);
+            Assert.Equal(y, segments[i].transform.position.y, 2);
+            Assert.Equal(new Vector2(side, side), segments[i].GetComponent<BoxCollider2D>().size);
+            Assert.Equal(angle, segments[i].forceAngle, 1);
+        }
+        Host.Advance(0.1f);
+        Assert.Equal(36.87f, Mathf.Atan2(floater.velocity.y, floater.velocity.x) * Mathf.Rad2Deg, 1);
+        AssertNoErrors();
+    }
+
+    [Fact]
+    public void DrawTrenchClearsCollidersUnderTheBrushAndStampsTheStencil()
+    {
+        MainCamera();
+        var material = new Material(Shader.Find("Trench")) { mainTexture = new Texture2D(1280, 720) };
+        var stencil = new Texture2D(1280, 720);
+        stencil.SetPixels(Enumerable.Repeat(Color.white, 1280 * 720).ToArray());
+        var brush = new Texture2D(4, 4);
+        brush.SetPixels(Enumerable.Repeat(Color.black, 16).ToArray());
+        var ground = Make<BoxCollider>("Ground");
+        ground.size = new Vector3(12.8f, 7.2f, 0.1f);
+        ground.gameObject.AddComponent<MeshRenderer>().sharedMaterial = material;
+        var near = Box<Transform>(0.5f, 0f, 0.2f, 0.2f, false, 11);
+        var otherLayer = Box<Transform>(0.5f, 0f, 0.2f, 0.2f, false, 12);
+        var far = Box<Transform>(3f, 0f, 0.2f, 0.2f, false, 11);
+        var trench = Make<DrawTrench>();
+        trench.layers = 1 << 11;
+        trench.drawMaterial = material;
+        trench.stencil = stencil;
+        trench.brush = brush;
+
+        Host.MousePosition = At(0f, 0f);
+        Host.SetMouseButton(0, true);
+        Host.Step();
+
+        Assert.False(near.gameObject.activeSelf);
+        Assert.True(otherLayer.gameObject.activeSelf && far.gameObject.activeSelf);
+        RenderTexture.active = (RenderTexture)material.GetTexture("_Stencil");
+        var read = new Texture2D(1280, 720);
+        read.ReadPixels(new Rect(0, 0, 1280, 720), 0, 0);
+        RenderTexture.active = null;
+        Assert.Equal(Color.black, read.GetPixel(640, 360));
+        Assert.Equal(Color.white, read.GetPixel(640 + (int)trench.paintRadius, 360));
+        AssertNoErrors();
+    }
+
+    [Theory]
+    [InlineData(GenerateColliderGrid.GridType.CIRCLE_COLLIDER)]
+    [InlineData(GenerateColliderGrid.GridType.BOX_COLLIDER)]
+    [InlineData(GenerateColliderGrid.GridType.GAME_OBJECT)]
+    public void GenerateColliderGridFillsItsArea(GenerateColliderGrid.GridType type)
+    {
+        var template = new GameObject("Cell");
+        template.transform.position = new Vector3(-50f, -50f, 0f);
+        template.AddComponent<BoxCollider2D>().size = new Vector2(0.3f, 0.3f);
+        var grid = Make<GenerateColliderGrid>();
+        grid.transform.position = new Vector3(10f, 20f, 0f);
+        grid.type = type;
+        grid.template = template;
+        grid.unitSize = 1f;
+        grid.gridWidth = 3f;
+        grid.gridHeight = -2f;
+
+        Host.Step();
+
+        var cells = Object.FindObjectsOfType<Collider2D>().Where(c => c.gameObject.layer == grid.layer).ToArray();
+        Assert.Equal(6, cells.Length);
+        var spots = cells.Select(c => (c.transform.position.x, c.transform.position.y)).OrderBy(p => p).ToArray();
+        Assert.Equal(new[] { (10f, 19f), (10f, 20f), (11f, 19f), (11f, 20f), (12f, 19f), (12f, 20f) }, spots);
+        var size = cells[0].bounds.size;
+        Assert.Equal(type == GenerateColliderGrid.GridType.GAME_OBJECT ? 0.3f : 1f, size.x, 4);
+        AssertNoErrors();
+    }
+}
