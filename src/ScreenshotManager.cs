@@ -23,6 +23,7 @@ public class ScreenshotManager : MonoBehaviour {
 	}
 
 	Coroutine delayed;
+	public string LastFile { get; private set; }
 
 	// Belongs to the scene, so a capture still waiting dies with it.
 	void Awake () {
@@ -56,6 +57,7 @@ public class ScreenshotManager : MonoBehaviour {
 		int number = Files(section).Select(f => f.number).DefaultIfEmpty(0).Max() + 1;
 		string name = "screenshot_" + section + "_" + number + (correct ? "_correct" : "_wrong") + ".png";
 		File.WriteAllBytes(Path.Combine(Application.persistentDataPath, name), tex.EncodeToPNG());
+		LastFile = name;
 		Destroy(tex);
 	}
 

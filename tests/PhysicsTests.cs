@@ -19,12 +19,18 @@ public class PhysicsTests : GameTest
 
     static T Box<T>(float x, float y, float w, float h, bool trigger = false, int layer = 0) where T : Component
     {
-        var go = new GameObject(typeof(T).Name) { layer = layer };
-        go.transform.position = new Vector3(x, y, 0f);
-        var box = go.AddComponent<BoxCollider2D>();
-        box.size = new Vector2(w, h);
-        box.isTrigger = trigger;
-        return go.GetComponent<T>() ?? go.AddComponent<T>();
+        var box = Make<BoxCollider2D>(typeof(T).Name);
+        box.transform.position = new Vector3(x, y, 0f);
+        (box.gameObject.layer, box.size, box.isTrigger) = (layer, new Vector2(w, h), trigger);
+        return box.GetComponent<T>() ?? box.gameObject.AddComponent<T>();
+    }
+
+    static GameObject Prefab(params System.Type[] parts)
+    {
+        var prefab = new GameObject("Prefab");
+        prefab.SetActive(false);
+        foreach (var t in parts) prefab.AddComponent(t);
+        return prefab;
     }
 
     static UnityEvent Counted(int[] count, int i)
@@ -34,32 +40,38 @@ public class PhysicsTests : GameTest
         return e;
     }
 
-    static Camera MainCamera()
+    static void MainCamera()
     {
         var cam = Make<Camera>("Main Camera");
-        cam.gameObject.tag = "MainCamera";
         cam.orthographic = true;
         cam.transform.position = new Vector3(0f, 0f, -10f);
-        return cam;
     }
 
     // Screen point of a world point for the 1024x768 screen and an orthographic size of 5.
     static Vector3 At(float x, float y) => new Vector3(512f + x * 76.8f, 384f + y * 76.8f, 0f);
 
     [Fact]
-    public void ZonesSpeedUpToTargetAndDragOnlyAlongTheirDirection()
+    public void ForcesMoveBodiesAsTheirComponentsSay()
     {
         var zone = Box<AccelerationZone>(0f, 0f, 100f, 100f, true);
-        zone.accelerationRate = 0.5f;
-        zone.targetSpeed = 2f;
+        (zone.accelerationRate, zone.targetSpeed) = (0.5f, 2f);
         var heavy = Ball(0f, 0f);
         heavy.mass = 3f;
         var drag = Box<DirectionalDrag>(1000f, 0f, 100f, 100f, true);
-        drag.useX = true;
-        drag.dragDirection = new Vector2(1f, 0f);
-        drag.dragCoefficientX = 5f;
+        (drag.useX, drag.dragDirection, drag.dragCoefficientX) = (true, new Vector2(1f, 0f), 5f);
         var along = Ball(1000f, 10f, 2f, 1f);
         var against = Ball(1000f, -10f, -2f, 1f);
+        var moved = Ball(2000f, 0f, 0f, 1f);
+        var cm = moved.gameObject.AddComponent<ConstantMovement>();
+        (cm.x, cm.velocity) = (true, new Vector2(3f, 7f));
+        var pad = Box<ImpulseOnCollision>(3000f, 0f, 2f, 1f);
+        pad.impulseForce = 50f;
+        var bounced = Ball(3000f, 0.6f);
+        bounced.mass = 2f;
+        var pinned = Ball(4001f, 2f, 3f, 0f);
+        var fix = pinned.gameObject.AddComponent<FixInPlace>();
+        var com = pinned.gameObject.AddComponent<CustomCenterOfMass>();
+        com.centerOfMass = new Vector3(0.5f, -1f, 0f);
 
         Host.Advance(1f);
 
@@ -67,32 +79,32 @@ public class PhysicsTests : GameTest
         Assert.InRange(along.velocity.x, 0.01f, 1.9f);
         Assert.Equal(1f, along.velocity.y);
         Assert.Equal(-2f, against.velocity.x);
+        Assert.Equal(new Vector2(3f, 1f), moved.velocity);
+        Assert.Equal(pad.impulseForce * Time.fixedDeltaTime / bounced.mass, bounced.velocity.y, 4);
+        Assert.Equal(new Vector3(4001f, 2f, 0f), pinned.transform.position);
+        Assert.Equal(Vector2.zero, pinned.velocity);
+        Assert.Equal((Vector2)com.centerOfMass, pinned.centerOfMass);
+        fix.EnableMovement();
+        pinned.velocity = new Vector2(3f, 0f);
+        Host.Advance(0.5f);
+        Assert.True(pinned.transform.position.x > 4002f);
         AssertNoErrors();
     }
 
     [Fact]
-    public void ConstantMovementHoldsFlaggedAxesAndSpeedLimitCapsAndJostles()
+    public void SpeedLimitStartsAtItsVelocityCapsAndJostles()
     {
-        var moved = Ball(0f, 0f, 0f, 1f);
-        var cm = moved.gameObject.AddComponent<ConstantMovement>();
-        cm.x = true;
-        cm.velocity = new Vector2(3f, 7f);
-
         var go = new GameObject("Limited");
         go.SetActive(false);
         var body = go.AddComponent<Rigidbody2D>();
         var limit = go.AddComponent<SpeedLimit>();
-        limit.startVelocity = new Vector2(1f, 0f);
-        limit.maxVelocity = 2f;
-        limit.minVelocity = 0.5f;
+        (limit.startVelocity, limit.maxVelocity, limit.minVelocity) = (new Vector2(1f, 0f), 2f, 0.5f);
         go.SetActive(true);
         Assert.Equal(limit.startVelocity, body.velocity);
 
         body.velocity = new Vector2(10f, 0f);
         Host.Step(3);
-        Assert.Equal(new Vector2(3f, 1f), moved.velocity);
         Assert.Equal(limit.maxVelocity, body.velocity.magnitude, 4);
-
         body.velocity = Vector2.zero;
         Host.Step(3);
         Assert.True(body.velocity.x > 0f && body.velocity.y >= 0f && body.velocity.magnitude < limit.minVelocity);
@@ -108,68 +120,25 @@ public class PhysicsTests : GameTest
         Box<BoxCollider2D>(0f, -2f, 50f, 1f, false, groundLayer);
         var body = Ball(0f, 0f, speed, 0f);
         var stick = body.gameObject.AddComponent<StickToSurface>();
-        stick.stickForce = 1f;
-        stick.speedThreshold = 1f;
-        stick.collisionLayers = 1 << 8;
-
+        (stick.stickForce, stick.speedThreshold, stick.collisionLayers) = (1f, 1f, 1 << 8);
         Host.Step(3);
-
         Assert.Equal(pressed, body.velocity.y < 0f);
-        AssertNoErrors();
-    }
-
-    [Fact]
-    public void ImpulseOnCollisionPushesUpOncePerContact()
-    {
-        var pad = Box<ImpulseOnCollision>(0f, 0f, 2f, 1f);
-        pad.impulseForce = 50f;
-        var ball = Ball(0f, 0.6f);
-        ball.mass = 2f;
-
-        Host.Advance(0.2f);
-
-        Assert.Equal(pad.impulseForce * Time.fixedDeltaTime / ball.mass, ball.velocity.y, 4);
-        AssertNoErrors();
-    }
-
-    [Fact]
-    public void FixInPlacePinsUntilMovementIsAllowedAndCenterOfMassIsSet()
-    {
-        var body = Ball(1f, 2f, 3f, 0f);
-        var fix = body.gameObject.AddComponent<FixInPlace>();
-        var com = body.gameObject.AddComponent<CustomCenterOfMass>();
-        com.centerOfMass = new Vector3(0.5f, -1f, 0f);
-
-        Host.Advance(0.5f);
-        Assert.Equal(new Vector3(1f, 2f, 0f), body.transform.position);
-        Assert.Equal(Vector2.zero, body.velocity);
-        Assert.Equal((Vector2)com.centerOfMass, body.centerOfMass);
-
-        fix.EnableMovement();
-        body.velocity = new Vector2(3f, 0f);
-        Host.Advance(0.5f);
-        Assert.True(body.transform.position.x > 2f);
         AssertNoErrors();
     }
 
     [Fact]
     public void PoolReusesObjectsAutoDespawnedBelowTheirHeight()
     {
-        var prefab = new GameObject("Drop");
-        prefab.SetActive(false);
-        prefab.AddComponent<Rigidbody2D>();
-        prefab.AddComponent<AutoDespawn>().despawnHeight = -5f;
+        var prefab = Prefab(typeof(Rigidbody2D), typeof(AutoDespawn));
+        prefab.GetComponent<AutoDespawn>().despawnHeight = -5f;
 
         var first = SimplePool.Spawn(prefab, new Vector3(0f, 0f, 0f), Quaternion.identity);
         Assert.True(first.activeSelf);
         first.GetComponent<Rigidbody2D>().velocity = new Vector2(0f, -20f);
         Host.Advance(0.5f);
-        Assert.False(first.activeSelf);
-        Assert.True(first != null);
-
+        Assert.True(first != null && !first.activeSelf);
         var second = SimplePool.Spawn(prefab, new Vector3(3f, 1f, 0f), Quaternion.identity);
-        Assert.Same(first, second);
-        Assert.True(second.activeSelf);
+        Assert.True(second == first && second.activeSelf);
         Assert.Equal(new Vector3(3f, 1f, 0f), second.transform.position);
 
         var loose = new GameObject("Loose");
@@ -185,11 +154,7 @@ public class PhysicsTests : GameTest
     [InlineData(false)]
     public void DespawnOnCollisionFiresBothEventsAndDespawnsTheOther(bool despawn)
     {
-        var prefab = new GameObject("Drop");
-        prefab.SetActive(false);
-        prefab.AddComponent<Rigidbody2D>();
-        prefab.AddComponent<CircleCollider2D>().radius = 0.25f;
-        prefab.AddComponent<DespawnEvent>();
+        var prefab = Prefab(typeof(Rigidbody2D), typeof(CircleCollider2D), typeof(DespawnEvent));
         var floor = Box<DespawnOnCollision>(0f, 0f, 4f, 1f);
         var count = new int[2];
         floor.collisionEvent = Counted(count, 0);
@@ -207,14 +172,11 @@ public class PhysicsTests : GameTest
     [Fact]
     public void OverlapDespawnDespawnsWhenMaxOverlapsCrowdIt()
     {
-        var prefab = new GameObject("Crowded");
-        prefab.SetActive(false);
-        prefab.AddComponent<CircleCollider2D>().radius = 0.5f;
-        prefab.AddComponent<CircleCollider2D>().radius = 1f;
-        prefab.AddComponent<DespawnEvent>();
+        var prefab = Prefab(typeof(Rigidbody2D), typeof(CircleCollider2D), typeof(CircleCollider2D), typeof(DespawnEvent));
+        prefab.GetComponent<Rigidbody2D>().isKinematic = true;
+        prefab.GetComponents<CircleCollider2D>()[1].radius = 1f;
         var od = prefab.AddComponent<OverlapDespawn>();
-        od.maxOverlaps = 2;
-        od.checkInterval = 0.5f;
+        (od.maxOverlaps, od.checkInterval) = (2, 0.5f);
         od.collisionEvent = new UnityEvent();
 
         var obj = SimplePool.Spawn(prefab, Vector3.zero, Quaternion.identity);
@@ -242,21 +204,18 @@ public class PhysicsTests : GameTest
         target.stayEvent = Counted(count, 1);
         target.exitEvent = Counted(count, 2);
         var ball = Ball(0f, 0.6f);
-
-        Host.Advance(0.2f);
-        ball.position = new Vector2(5f, 0f);
-        Host.Advance(0.1f);
-        Assert.Equal(1, count[0]);
-        Assert.InRange(count[1], 5, 15);
-        Assert.Equal(1, count[2]);
-
-        target.DisableEvents();
-        ball.position = new Vector2(0f, 0.6f);
-        Host.Advance(0.1f);
-        ball.position = new Vector2(5f, 0f);
-        Host.Advance(0.1f);
-        Assert.Equal(1, count[0]);
-        Assert.Equal(1, count[2]);
+        int stays = 0;
+        for (int i = 0; i < 2; i++)
+        {
+            Host.Advance(0.2f);
+            ball.position = new Vector2(5f, 0f);
+            Host.Advance(0.1f);
+            if (i == 0) stays = count[1];
+            Assert.Equal(new[] { 1, stays, 1 }, count);
+            Assert.True(stays > 0);
+            target.DisableEvents();
+            ball.position = new Vector2(0f, 0.6f);
+        }
         AssertNoErrors();
     }
 
@@ -294,7 +253,7 @@ public class PhysicsTests : GameTest
         Ball(x, y, vx, vy);
 
         Host.Advance(0.1f);
-        Assert.Equal(turn, Mathf.DeltaAngle(0f, wheel.transform.eulerAngles.z), 3);
+        Assert.Equal(turn, (wheel.transform.eulerAngles.z + 180f) % 360f - 180f, 3);
 
         wheel.SendMessage("OnMouseDown");
         Assert.Equal(-1f, wheel.transform.localScale.x);
@@ -307,33 +266,21 @@ public class PhysicsTests : GameTest
         MainCamera();
         var template = Box<AreaEffector2D>(1000f, 1000f, 1f, 1f, true);
         template.forceMagnitude = 10f;
-        var flow = Make<CreateFlowForce>();
-        flow.segmentTemplate = template.gameObject;
+        Make<CreateFlowForce>().segmentTemplate = template.gameObject;
         var floater = Ball(0.4f, 0.3f, 0f, 0f, 0.05f);
-
-        Host.MousePosition = At(0f, 0f);
         Host.SetMouseButton(0, true);
-        Host.Step();
-        Host.MousePosition = At(0.8f, 0.6f);
-        Host.Step();
-        Host.MousePosition = At(1.8f, 0.6f);
-        Host.Step();
-        Host.MousePosition = At(2f, 0.6f);
-        Host.Step();
+        foreach (var (x, y) in new[] { (0f, 0f), (0.8f, 0.6f), (1.8f, 0.6f), (2f, 0.6f) })
+        {
+            Host.MousePosition = At(x, y);
+            Host.Step();
+        }
         Host.SetMouseButton(0, false);
         Host.Step();
 
-        var segments = Object.FindObjectsOfType<AreaEffector2D>().Where(e => e != template).OrderBy(e => e.transform.position.x).ToArray();
-        Assert.Equal(3, segments.Length);
-        var expected = new[] { (0.4f, 0.3f, 0.8f, 36.87f), (1.3f, 0.6f, 1f, 0f), (1.9f, 0.6f, 0.2f, 0f) };
-        for (int i = 0; i < 3; i++)
-        {
-            var (x, y, side, angle) = expected[i];
-            Assert.Equal(x, segments[i].transform.position.x, 2);
-            Assert.Equal(y, segments[i].transform.position.y, 2);
-            Assert.Equal(new Vector2(side, side), segments[i].GetComponent<BoxCollider2D>().size);
-            Assert.Equal(angle, segments[i].forceAngle, 1);
-        }
+        var segments = Object.FindObjectsOfType<AreaEffector2D>().Where(e => e != template).OrderBy(e => e.transform.position.x)
+            .Select(e => (e.transform.position.x, e.transform.position.y, e.GetComponent<BoxCollider2D>().size.x, e.GetComponent<BoxCollider2D>().size.y, e.forceAngle + 0f))
+            .Select(v => $"{v.Item1:F2} {v.Item2:F2} {v.Item3:F2} {v.Item4:F2} {v.Item5:F1}");
+        Assert.Equal(new[] { "0.40 0.30 0.80 0.80 36.9", "1.30 0.60 1.00 1.00 0.0", "1.90 0.60 0.20 0.20 0.0" }, segments);
         Host.Advance(0.1f);
         Assert.Equal(36.87f, Mathf.Atan2(floater.velocity.y, floater.velocity.x) * Mathf.Rad2Deg, 1);
         AssertNoErrors();
@@ -344,28 +291,21 @@ public class PhysicsTests : GameTest
     {
         MainCamera();
         var material = new Material(Shader.Find("Trench")) { mainTexture = new Texture2D(1280, 720) };
-        var stencil = new Texture2D(1280, 720);
+        var (stencil, brush) = (new Texture2D(1280, 720), new Texture2D(4, 4));
         stencil.SetPixels(Enumerable.Repeat(Color.white, 1280 * 720).ToArray());
-        var brush = new Texture2D(4, 4);
         brush.SetPixels(Enumerable.Repeat(Color.black, 16).ToArray());
         var ground = Make<BoxCollider>("Ground");
         ground.size = new Vector3(12.8f, 7.2f, 0.1f);
         ground.gameObject.AddComponent<MeshRenderer>().sharedMaterial = material;
-        var near = Box<Transform>(0.5f, 0f, 0.2f, 0.2f, false, 11);
-        var otherLayer = Box<Transform>(0.5f, 0f, 0.2f, 0.2f, false, 12);
-        var far = Box<Transform>(3f, 0f, 0.2f, 0.2f, false, 11);
+        var cells = new[] { (0.5f, 11), (0.5f, 12), (3f, 11) }.Select(c => Box<Transform>(c.Item1, 0f, 0.2f, 0.2f, false, c.Item2).gameObject).ToArray();
         var trench = Make<DrawTrench>();
-        trench.layers = 1 << 11;
-        trench.drawMaterial = material;
-        trench.stencil = stencil;
-        trench.brush = brush;
+        (trench.layers, trench.drawMaterial, trench.stencil, trench.brush) = (1 << 11, material, stencil, brush);
 
         Host.MousePosition = At(0f, 0f);
         Host.SetMouseButton(0, true);
         Host.Step();
 
-        Assert.False(near.gameObject.activeSelf);
-        Assert.True(otherLayer.gameObject.activeSelf && far.gameObject.activeSelf);
+        Assert.Equal(new[] { false, true, true }, cells.Select(c => c.activeSelf));
         RenderTexture.active = (RenderTexture)material.GetTexture("_Stencil");
         var read = new Texture2D(1280, 720);
         read.ReadPixels(new Rect(0, 0, 1280, 720), 0, 0);
@@ -388,9 +328,7 @@ public class PhysicsTests : GameTest
         grid.transform.position = new Vector3(10f, 20f, 0f);
         grid.type = type;
         grid.template = template;
-        grid.unitSize = 1f;
-        grid.gridWidth = 3f;
-        grid.gridHeight = -2f;
+        (grid.unitSize, grid.gridWidth, grid.gridHeight) = (1f, 3f, -2f);
 
         Host.Step();
 

@@ -86,7 +86,14 @@ namespace DG.Tweening
             {
                 active = false;
             }
-            onComplete?.Invoke();
+            try
+            {
+                onComplete?.Invoke();
+            }
+            catch (Exception e)
+            {
+                StandIn.Host.ReportException(e);
+            }
         }
 
         public void Complete()

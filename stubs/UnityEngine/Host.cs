@@ -99,6 +99,7 @@ namespace StandIn
                 Broadcast("Update");
                 Coroutines.Run(false);
                 DG.Tweening.DOTween.ManualUpdate(Time.deltaTime, Time.unscaledDeltaTime);
+                RunStarts(); // objects made during Update start before the frame ends
                 Broadcast("LateUpdate");
                 Broadcast("OnGUI");
                 InEndOfFrame = true;

@@ -118,7 +118,7 @@ namespace VELVATIX.Trampoline
 		// Check if exceed max per line
 		// Otherwise check if the string is empty
 		// if not add a space before word
-		if (word.Length + currentCharactersForLine > theMaxCharactersPerLine)
+		if (word.Length + currentCharactersForLine + 1 > theMaxCharactersPerLine)
 		{
 		    wrappedString += '\n' + word;
 		    currentCharactersForLine = word.Length;
