@@ -235,6 +235,7 @@ public class RR_Learning_Manager : MonoBehaviour
     }
 
     private void SetEndMessage() {
+        endMessage.SetResultsVisible(true);
         if (lastZone == FinishLine.FinishZone.FINISH)
         {
             finishLineNeedsReset = true;
@@ -316,6 +317,10 @@ public class RR_Learning_Manager : MonoBehaviour
 
         yield return new WaitForSeconds(0.5f);
 
+        GameManager.instance.rrLogData.entries.Add(new rrLogEntry {
+            objectIndex = System.Array.IndexOf(physicsObjects.rollObjects, currentObjectList[selectedObjectIndex]),
+            targetPosition = finishLine.transform.position, bookHeight = currentRampHeight,
+            screenshot = ScreenshotManager.Instance.LastFile });
         ResetObjects();
     }
 

@@ -232,7 +232,7 @@ public class ParentsTests : GameTest
         Assert.Equal(new[] { 40, 50 }, j.screenshots.Take(2).Select(s => s.texture.width));   // correct ones first
         Assert.Same(j.placeholderEn, j.screenshots[2].texture);
 
-        j.ViewScreenshot(1);
+        Click(j.screenshots[1].transform.parent.GetComponent<Button>());
         Host.Advance(0.4f);
         Assert.Same(j.screenshots[1].texture, m.Modal.imageElement.texture);
         Assert.Equal(m.Modal.backgroundColor, m.Modal.GetComponent<Image>().color);
@@ -247,7 +247,7 @@ public class ParentsTests : GameTest
         Assert.Equal(Xml("gearup_journal_es").Descendants("Description").Single().Value, j.description.text);
         Assert.Same(j.placeholderEs, j.screenshots[2].texture);
 
-        j.ViewScreenshot(2);
+        Click(j.screenshots[2].transform.parent.GetComponent<Button>());
         Host.Advance(2f);
         Assert.Equal(m.Parents.learningExperienceScenes[2], SceneManager.GetActiveScene().name);
         Assert.Equal(1, PlayerPrefs.GetInt("ReturnToParents"));

@@ -181,7 +181,7 @@ public class RampAndRollTests : GameTest
             Host.Advance(1.1f);
             Assert.Equal((round < 3 ? clip : "wa_question", index), (m.vo.currentClipName, m.finishLine.positionIndex));
         }
-        Assert.All(GameManager.instance.rrLogData.entries, e => Assert.Equal(1, e.bookHeight));
+        Assert.Equal(new[] { 1, 1, 1 }, GameManager.instance.rrLogData.entries.Select(e => e.bookHeight));
         Assert.Equal(3, Directory.GetFiles(Application.persistentDataPath, "*_wrong.png").Length);
         AssertNoErrors();
     }

@@ -115,12 +115,11 @@ public class ShadowPlayTests : GameTest
 
         Drag(m, 0.5f);
         Near(0f, m.transform.position.x);
-        float noon = -shadow.localScale.y;
+        Near(-0.1f, shadow.localScale.y);
         Assert.True(m.shadowMaterial.GetColor("_Color").a > Light.a + 0.3f, "short shadows are dark");
         Drag(m, 0f); // past the arc's left end, which holds
         Assert.Equal((-5f, 0f), (m.transform.position.x, m.transform.position.y));
         Near(-1.2f, shadow.localScale.y);
-        Assert.True(noon < 0.5f);
         Near(4f, m.shadowMaterial.GetFloat("_HorizontalSkew"));
         Same(Light, m.shadowMaterial.GetColor("_Color"));
         Same(Sunset, scene.TintableObjects[0].color);
@@ -217,7 +216,7 @@ public class ShadowPlayTests : GameTest
         m.SelectGAFObject(m.swappableItems[2]);
         Host.Step();
         Assert.Equal(new[] { false, false, true }, m.swappableItems.Select(o => o.activeSelf));
-        Assert.True(On(m.uiDrawer.drawerContent.Cast<Transform>().Select(t => t.gameObject).ToArray()));
+        Assert.All(m.uiDrawer.drawerContent.Cast<Transform>(), t => Assert.True(t.gameObject.activeSelf));
         Assert.Single(Directory.GetFiles(Application.persistentDataPath, "screenshot_*.png"));
         AssertNoErrors();
     }
@@ -259,6 +258,8 @@ public class ShadowPlayTests : GameTest
         return m;
     }
 
+    static Color Tint(Component b) => b.GetComponent<Image>().color;
+
     static void Press(BigPressyButton b)
     {
         b.OnPointerDown(new PointerEventData(null));
@@ -279,10 +280,10 @@ public class ShadowPlayTests : GameTest
         int right = Correct(m), wrong = (right + 1) % 3;
         for (int i = 0; i < 3; i++) { int g = i; m.choiceButtons[i].mouseDown.AddListener(() => m.SubmitGuess(g)); }
         Press(m.choiceButtons[wrong]);
-        Same(Color.red, m.choiceButtons[wrong].GetComponent<Image>().color);
+        Same(Color.red, Tint(m.choiceButtons[wrong]));
         Assert.Equal("wa_sfx", m.vo.currentClipName);
         Press(m.choiceButtons[right]);
-        Same(Color.green, m.choiceButtons[right].GetComponent<Image>().color);
+        Same(Color.green, Tint(m.choiceButtons[right]));
         Assert.Equal("ca_sfx", m.vo.currentClipName);
         Assert.False(m.dragHandle.enabled);
         Host.Advance(2.5f);
@@ -296,7 +297,7 @@ public class ShadowPlayTests : GameTest
         Near(4.3f, m.curtain.transform.position.y);
         Assert.False(m.dragHandle.enabled);
         Assert.NotEqual(last, Icons(m)[Correct(m)]);
-        Assert.All(m.choiceButtons, b => Same(Color.white, b.GetComponent<Image>().color));
+        Assert.All(m.choiceButtons, b => Same(Color.white, Tint(b)));
         AssertNoErrors();
     }
 

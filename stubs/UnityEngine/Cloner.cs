@@ -175,8 +175,21 @@ namespace StandIn
         Delegate Remap(Delegate d)
         {
             var parts = d.GetInvocationList().Select(p =>
-                p.Target is UObject o && map.TryGetValue(o, out var n) ? Delegate.CreateDelegate(p.GetType(), n, p.Method) : p);
+                RemapTarget(p.Target) is var n && !ReferenceEquals(n, p.Target) ? Delegate.CreateDelegate(p.GetType(), n, p.Method) : p);
             return Delegate.Combine(parts.ToArray());
+        }
+
+        // A listener that carries its own values (a closure) points at the copies too, as a saved listener with an argument does.
+        object RemapTarget(object t)
+        {
+            if (t is UObject o) return map.TryGetValue(o, out var n) ? n : o;
+            if (t == null || !t.GetType().IsDefined(typeof(CompilerGeneratedAttribute), false)) return t;
+            var fields = t.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+            var values = fields.Select(f => RemapTarget(f.GetValue(t))).ToArray();
+            if (fields.Select((f, i) => ReferenceEquals(values[i], f.GetValue(t))).All(same => same)) return t;
+            var copy = RuntimeHelpers.GetUninitializedObject(t.GetType());
+            for (int i = 0; i < fields.Length; i++) fields[i].SetValue(copy, values[i]);
+            return copy;
         }
     }
 }
