@@ -73,7 +73,5 @@ public class SeasonColorTransition : MonoBehaviour
     void ColorChangeComplete()
     {
         changing = false;
-        for (int i = 0; i < spriteList.Length; i++)
-            spriteList[i].color = currentColor;
     }
 }

@@ -13,13 +13,12 @@ using Section = MainMenuManager.SubMenuSection;
 public class StickerBookTests : GameTest
 {
     const BindingFlags Hidden = BindingFlags.Static | BindingFlags.Instance | BindingFlags.NonPublic;
-    // PersistentUI.OnBackPressed is static: a page never left by back would stay subscribed.
-    public StickerBookTests() { ClearBack(); }
-    public override void Dispose() { ClearBack(); base.Dispose(); }
-    static void ClearBack() => typeof(PersistentUI).GetField("OnBackPressed", Hidden).SetValue(null, null);
-
     static readonly Color[] Inks = { Color.red, Color.blue };
     static StickerBookManager M => StickerBookManager.Instance;
+
+    // PersistentUI.OnBackPressed is static: a page never left by back would stay subscribed.
+    public override void Dispose() { typeof(PersistentUI).GetField("OnBackPressed", Hidden).SetValue(null, null); base.Dispose(); }
+
     static PointerEventData Ptr() => new PointerEventData(EventSystem.current);
     // Screen point of a world point (1024x768 screen, orthographic size 5).
     static Vector3 At(float x, float y) => new Vector3(512f + x * 76.8f, 384f + y * 76.8f, 0f);
@@ -31,9 +30,8 @@ public class StickerBookTests : GameTest
     static StickerBookSet Set(Section section, int stickers)
     {
         var set = ScriptableObject.CreateInstance<StickerBookSet>();
-        (set.Section, set.BackgroundColor) = (section, new Color(stickers / 4f, 0f, 1f));
+        (set.Section, set.BackgroundColor, set.Background) = (section, new Color(stickers / 4f, 0f, 1f), new GameObject(section + "Bg"));
         set.Stickers = Enumerable.Range(0, stickers).Select(_ => BlankSprite(100, 100)).ToList();
-        set.Background = new GameObject(section + " Background"); // a prefab asset is active; no scripts on it
         return set;
     }
 
@@ -41,34 +39,32 @@ public class StickerBookTests : GameTest
     static void Build(Section current, int max = 2)
     {
         StickerBookManager.CurrentSection = current;
-        var cam = Make<Camera>("Main Camera");
-        (cam.orthographic, cam.transform.position) = (true, new Vector3(0f, 0f, -10f));
         var tools = new UniversalUIButton[3];
         for (int i = 0; i < 3; i++)
         {
             (tools[i] = Ui<UniversalUIButton>("Tool")).mode = UniversalUIButton.RevealMode.SCALE;
             tools[i].gameObject.AddComponent<Image>();
-            var icon = Ui<Image>("Icon", tools[i].transform);
+            var icon = Ui<Image>("Ink", tools[i].transform);
             icon.color = Inks[i % 2];
             var press = tools[i].gameObject.AddComponent<BigPressyButton>();
             (press.upImage, press.downImage, press.buttonIcon, press.stayPressed) = (BlankSprite(), BlankSprite(), icon.rectTransform, true);
             press.mouseDown.AddListener(i < 2 ? () => M.SelectColor(icon) : () => M.SelectEraser());
         }
-        var drawer = Make<UniversalUIDrawer>("Drawer");
-        (drawer.mainButtons, drawer.subButtons, drawer.mainItemDrawer, drawer.drawerContent, drawer.drawerFill) =
-            (new UniversalUIButton[0], tools, Make<RectTransform>("Panel"), Make<RectTransform>("Sticker Buttons"), Ui<Image>("Fill"));
-        var template = Ui<StickerButton>("Sticker Button");
+        var drawer = Make<UniversalUIDrawer>();
+        (drawer.mainButtons, drawer.subButtons, drawer.mainItemDrawer, drawer.drawerContent) = (new UniversalUIButton[0], tools, Make<RectTransform>(), Make<RectTransform>());
+        var template = Ui<StickerButton>("Button");
         Ui<Image>("Art", template.transform);
         template.onClick.AddListener((UnityAction)Delegate.CreateDelegate(typeof(UnityAction), template.gameObject.AddComponent<Button>(), typeof(StickerBookTests).GetMethod(nameof(Clicked), Hidden)));
-        template.gameObject.SetActive(false);
-        var sticker = Make<SpriteRenderer>("Sticker");
+        var sticker = Make<SpriteRenderer>();
         sticker.sortingLayerName = "Dragged";
+        template.gameObject.SetActive(false);
         sticker.gameObject.SetActive(false);
 
-        var m = Make<StickerBookManager>("StickerBook");
-        (m.StickerSets, m.UIDrawer, m.Camera, m.MaxStickersPerButton, m.Drawing) = (new[] { Set(Section.GEARUP, 2), Set(Section.WEATHERCONTROL, 3) }, drawer, cam, max, Make<DrawingTool>());
+        var m = Make<StickerBookManager>();
+        (m.StickerSets, m.UIDrawer, m.Camera, m.MaxStickersPerButton, m.Drawing) = (new[] { Set(Section.GEARUP, 2), Set(Section.WEATHERCONTROL, 3) }, drawer, Make<Camera>(), max, Make<DrawingTool>());
         (m.StickerButtonContainer, m.StickerButtonTemplate, m.StickerContainer, m.StickerTemplate) = (drawer.drawerContent, (RectTransform)template.transform, new GameObject("Page").transform, sticker);
         (m.AwardSticker, m.StickerPlacementVariation, m.HideFromScreenshot, m.Drawing.page) = (BlankSprite(100, 100), new Vector2(0.5f, 0.5f), new[] { drawer.gameObject }, m.StickerContainer);
+        (m.Camera.orthographic, m.Camera.transform.position) = (true, Vector3.back);
         typeof(StickerBookManager).GetField("defaultDrawingColor", Hidden).SetValue(m, tools[0].transform.GetChild(0).GetComponent<Image>());
         Host.Step();
     }
@@ -77,13 +73,9 @@ public class StickerBookTests : GameTest
     static Image Art(int i) => Slot(i).transform.GetChild(0).GetComponent<Image>();
     static SpriteRenderer[] Stickers() => M.StickerContainer.GetComponentsInChildren<SpriteRenderer>();
     static LineRenderer[] Strokes() => M.StickerContainer.GetComponentsInChildren<LineRenderer>();
+    static Sprite Face(BigPressyButton b) => b.GetComponent<Image>().sprite;
 
-    static void Mouse(float x, float y, bool? down = null)
-    {
-        Host.MousePosition = At(x, y);
-        if (down != null) Host.SetMouseButton(0, down.Value);
-        Host.Step();
-    }
+    static void Mouse(float x, float y, bool? down = null) { Host.MousePosition = At(x, y); if (down != null) Host.SetMouseButton(0, down.Value); Host.Step(); }
 
     // As the drawing surface's pointer-down and drag events call them.
     static void Line(float x0, float y0, float x1, float y1)
@@ -98,20 +90,19 @@ public class StickerBookTests : GameTest
     [InlineData(Section.WEATHERCONTROL, false, 1)]
     [InlineData(Section.WEATHERCONTROL, true, 1)]
     [InlineData(Section.Space, false, 0)]
-    public void TheSetOfTheCurrentSectionIsLoadedWithTheAwardFirst(Section current, bool award, int expected)
+    public void TheSectionsSetIsLoadedAwardFirst(Section current, bool award, int expected)
     {
         if (award) PlayerPrefs.SetInt(current + "_Award", 1);
         Build(current);
         var set = M.StickerSets[expected];
         var art = Enumerable.Range(0, M.StickerButtonContainer.childCount).Select(i => Art(i).sprite);
         Assert.Equal((award ? new[] { M.AwardSticker } : new Sprite[0]).Concat(set.Stickers), art);
-        Assert.Equal(set.BackgroundColor, M.Camera.backgroundColor);
-        Assert.NotNull(GameObject.Find(set.Background.name + "(Clone)"));
+        Assert.True(set.BackgroundColor == M.Camera.backgroundColor && GameObject.Find(set.Background.name + "(Clone)"));
         AssertNoErrors();
     }
 
     [Fact]
-    public void StickersArePlacedFromTheirButtonsUntilUsedUp()
+    public void AClickOrAnUpwardDragOnAButtonPlacesASticker()
     {
         Build(Section.GEARUP);
         Slot(0).OnPointerClick(Ptr());
@@ -131,13 +122,6 @@ public class StickerBookTests : GameTest
         Mouse(-3f, 3f);
         Near(1f, 2f, second);
         Assert.Equal("Default", second.sortingLayerName);
-
-        // Used up: the art hides, the button shrinks to nothing and places no more.
-        Host.Advance(0.4f);
-        Slot(0).OnPointerClick(Ptr());
-        Assert.Equal(2, Stickers().Length);
-        Assert.False(Art(0).enabled);
-        Assert.Equal(0f, ((RectTransform)Slot(0).transform).sizeDelta.x);
         AssertNoErrors();
     }
 
@@ -145,7 +129,7 @@ public class StickerBookTests : GameTest
     [InlineData(-3f, true, true)]
     [InlineData(-3f, false, false)]
     [InlineData(0f, true, false)]
-    public void AStickerDroppedBelowTheLineWithTheDrawerOpenGoesBackToItsButton(float y, bool drawerOpen, bool returned)
+    public void ADropBelowTheLineWithTheDrawerOpenReturnsTheSticker(float y, bool drawerOpen, bool returned)
     {
         Build(Section.GEARUP, max: 1);
         Slot(0).OnPointerClick(Ptr());
@@ -159,37 +143,37 @@ public class StickerBookTests : GameTest
         Mouse(2.25f, y, false);
         Host.Advance(0.5f);
         if (returned) Assert.True(sticker == null); else Near(2f, y, sticker);
-        Assert.Equal(returned, Art(0).enabled);
-        Assert.Equal(returned ? 100f : 0f, ((RectTransform)Slot(0).transform).sizeDelta.x);
-        // The button's count went back down: it places a sticker again only when returned.
+        // Used up, the button's art hid and it shrank to nothing; a returned sticker brings it back.
+        Assert.Equal((returned, returned ? 100f : 0f), (Art(0).enabled, ((RectTransform)Slot(0).transform).sizeDelta.x));
+        // Its count went back down: the button places a sticker again only when returned.
         Slot(0).OnPointerClick(Ptr());
         Assert.Equal(returned, Stickers().Single() != sticker);
         AssertNoErrors();
     }
 
     [Fact]
-    public void ThePenDrawsInTheChosenInkTheEraserRubsOutAndToggledOffItStops()
+    public void PenDrawsInTheChosenInkEraserRubsOutToggleStops()
     {
         Build(Section.GEARUP);
         var tools = M.UIDrawer.subButtons.Select(b => b.GetComponent<BigPressyButton>()).ToArray();
-        // The drawing button: the tools come out and the pen takes the first ink.
-        M.UIDrawer.ToggleButtons();
+        M.UIDrawer.ToggleButtons(); // the drawing button: tools out, pen on in the first ink
         M.ToggleDrawing();
-        Assert.Same(tools[0].downImage, tools[0].GetComponent<Image>().sprite);
+        Assert.Same(tools[0].downImage, Face(tools[0]));
         Line(0f, 0f, 1f, 0f);
         tools[1].OnPointerDown(Ptr());
-        Assert.Same(tools[0].upImage, tools[0].GetComponent<Image>().sprite);
+        Assert.Same(tools[0].upImage, Face(tools[0]));
         Line(0f, 2f, 1f, 2f);
         var strokes = Strokes();
         Assert.Equal(Inks, strokes.Select(s => s.startColor));
         Assert.Equal(2, strokes[1].positionCount);
 
         tools[2].OnPointerDown(Ptr());
-        Assert.Same(tools[1].upImage, tools[1].GetComponent<Image>().sprite);
+        Assert.Same(tools[1].upImage, Face(tools[1]));
         Line(3f, 0f, 0.1f, 0f);
         Host.Step();
         Assert.Equal(new[] { strokes[1] }, Strokes());
 
+        tools[0].OnPointerDown(Ptr());
         M.UIDrawer.ToggleButtons();
         M.ToggleDrawing();
         Line(1f, 2f, 2f, 2f);
