@@ -73,5 +73,7 @@ public class SeasonColorTransition : MonoBehaviour
     void ColorChangeComplete()
     {
         changing = false;
+        for (int i = 0; i < spriteList.Length; i++)
+            spriteList[i].color = currentColor;
     }
 }
