@@ -33,23 +33,6 @@ public class PhysicsTests : GameTest
         return prefab;
     }
 
-    static UnityEvent Counted(int[] count, int i)
-    {
-        var e = new UnityEvent();
-        e.AddListener(() => count[i]++);
-        return e;
-    }
-
-    static void MainCamera()
-    {
-        var cam = Make<Camera>("Main Camera");
-        cam.orthographic = true;
-        cam.transform.position = new Vector3(0f, 0f, -10f);
-    }
-
-    // Screen point of a world point for the 1024x768 screen and an orthographic size of 5.
-    static Vector3 At(float x, float y) => new Vector3(512f + x * 76.8f, 384f + y * 76.8f, 0f);
-
     [Fact]
     public void ForcesMoveBodiesAsTheirComponentsSay()
     {

@@ -20,8 +20,6 @@ public class StickerBookTests : GameTest
     public override void Dispose() { typeof(PersistentUI).GetField("OnBackPressed", Hidden).SetValue(null, null); base.Dispose(); }
 
     static PointerEventData Ptr() => new PointerEventData(EventSystem.current);
-    // Screen point of a world point (1024x768 screen, orthographic size 5).
-    static Vector3 At(float x, float y) => new Vector3(512f + x * 76.8f, 384f + y * 76.8f, 0f);
     static void Near(float x, float y, Component c) => Assert.True(Vector3.Distance(new Vector3(x, y, 0f), c.transform.position) < 1e-3f);
     static T Ui<T>(string name, Transform parent = null) where T : Component => Make<RectTransform>(name, parent).gameObject.AddComponent<T>();
     // The inspector's call on the template: OnClickedSticker with this button, remapped on each clone.

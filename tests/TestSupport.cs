@@ -2,6 +2,7 @@
 using System;
 using StandIn;
 using UnityEngine;
+using UnityEngine.Events;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -24,6 +25,23 @@ public abstract class GameTest : IDisposable
         if (parent != null) go.transform.SetParent(parent, false);
         return go.GetComponent<T>() ?? go.AddComponent<T>();
     }
+
+    public static UnityEvent Counted(int[] count, int i)
+    {
+        var e = new UnityEvent();
+        e.AddListener(() => count[i]++);
+        return e;
+    }
+
+    public static void MainCamera()
+    {
+        var cam = Make<Camera>("Main Camera");
+        cam.orthographic = true;
+        cam.transform.position = new Vector3(0f, 0f, -10f);
+    }
+
+    // Screen point of a world point for the 1024x768 screen and a main camera at the origin with orthographic size 5.
+    public static Vector3 At(float x, float y) => new Vector3(512f + x * 76.8f, 384f + y * 76.8f, 0f);
 
     public static void AssertNoErrors() => Assert.Empty(Host.Exceptions);
 }
