@@ -6,11 +6,6 @@ namespace GAFInternal.Data
     [Serializable]
     public class GAFAtlasElementData
     {
-        public string name;
         public float scale = 1f;
-        public float x;
-        public float y;
-        public float width;
-        public float height;
     }
 }

@@ -8,9 +8,7 @@ namespace UnityEngine
 
         public AudioClip clip { get; set; }
         public float volume { get; set; } = 1f;
-        public float pitch { get; set; } = 1f;
         public bool loop { get; set; }
-        public bool mute { get; set; }
         public bool playOnAwake { get; set; } = true;
         public bool isPaused { get; private set; }
 
@@ -43,29 +41,11 @@ namespace UnityEngine
             start = Time.time + delay;
         }
 
-        public void PlayOneShot(AudioClip clip, float volumeScale = 1f)
-        {
-            if (clip != null)
-            {
-                oneShotEnd = System.Math.Max(oneShotEnd, Time.time + clip.length);
-            }
-        }
-
         public void Stop()
         {
             playing = false;
             isPaused = false;
             oneShotEnd = float.NegativeInfinity;
-        }
-
-        public void Pause()
-        {
-            if (isPlaying)
-            {
-                pausedAt = time;
-                playing = false;
-                isPaused = true;
-            }
         }
     }
 }

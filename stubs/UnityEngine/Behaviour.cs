@@ -18,6 +18,5 @@ namespace UnityEngine
                 Lifecycle.Sync(this);
             }
         }
-        public bool isActiveAndEnabled => enabledFlag && attachedGo is not null && attachedGo.activeInHierarchy;
     }
 }

@@ -21,12 +21,6 @@ namespace UnityEngine
             center = mn + extents;
         }
 
-        public bool Contains(Vector3 p)
-        {
-            Vector3 a = min, b = max;
-            return p.x >= a.x && p.x <= b.x && p.y >= a.y && p.y <= b.y && p.z >= a.z && p.z <= b.z;
-        }
-
         public override string ToString() => "Center: " + center + ", Extents: " + extents;
     }
 }

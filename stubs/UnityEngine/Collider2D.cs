@@ -50,8 +50,6 @@ namespace UnityEngine
             }
         }
 
-        public bool OverlapPoint(Vector2 point) => Shape().Contains(point);
-
         public bool IsTouching(Collider2D other) => other != null && other != this && Live && other.Live && Shape2D.Overlap(Shape(), other.Shape());
 
         public int OverlapCollider(ContactFilter2D filter, Collider2D[] results)

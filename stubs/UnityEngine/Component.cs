@@ -1,5 +1,4 @@
 // Stand-in for UnityEngine.Component (a part attached to a GameObject), written from what src/ calls.
-using System;
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -11,19 +10,15 @@ namespace UnityEngine
         public GameObject gameObject { get => attachedGo; internal set => attachedGo = value; }
         public Transform transform => attachedGo?.transform;
         public override string name { get => attachedGo?.name; set { if (attachedGo is not null) attachedGo.name = value; } }
-        public string tag { get => attachedGo.tag; set => attachedGo.tag = value; }
 
         public T GetComponent<T>() => attachedGo.GetComponent<T>();
-        public Component GetComponent(Type type) => attachedGo.GetComponent(type);
         public T[] GetComponents<T>() => attachedGo.GetComponents<T>();
         public T GetComponentInChildren<T>() => attachedGo.GetComponentInChildren<T>();
-        public T GetComponentInChildren<T>(bool includeInactive) => attachedGo.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>() => attachedGo.GetComponentsInChildren<T>();
         public T[] GetComponentsInChildren<T>(bool includeInactive) => attachedGo.GetComponentsInChildren<T>(includeInactive);
 
         public void SendMessage(string methodName) => attachedGo.SendMessage(methodName);
         public void SendMessage(string methodName, object value) => attachedGo.SendMessage(methodName, value);
-        public void SendMessage(string methodName, SendMessageOptions options) => attachedGo.SendMessage(methodName, options);
         public void SendMessage(string methodName, object value, SendMessageOptions options) => attachedGo.SendMessage(methodName, value, options);
         public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) => attachedGo.SendMessageUpwards(methodName, value, options);
     }

@@ -23,8 +23,6 @@ namespace UnityEngine
 
         public Vector3 GetPosition(int index) => points[index];
 
-        public void SetPositions(Vector3[] positions) => Array.Copy(positions, points, Math.Min(positions.Length, points.Length));
-
         public void SetWidth(float start, float end)
         {
             startWidth = start;

@@ -37,20 +37,6 @@ namespace UnityEngine
             set => SetTexture("_MainTex", value);
         }
 
-        public Vector2 mainTextureOffset
-        {
-            get => props.TryGetValue("_MainTex_Offset", out object v) ? (Vector2)v : Vector2.zero;
-            set => props["_MainTex_Offset"] = value;
-        }
-
-        public Vector2 mainTextureScale
-        {
-            get => props.TryGetValue("_MainTex_Scale", out object v) ? (Vector2)v : Vector2.one;
-            set => props["_MainTex_Scale"] = value;
-        }
-
-        public bool HasProperty(string name) => props.ContainsKey(name);
-
         public void SetColor(string name, Color value) => props[name] = value;
 
         public Color GetColor(string name) => props.TryGetValue(name, out object v) ? (Color)v : Color.clear;

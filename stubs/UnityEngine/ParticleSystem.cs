@@ -3,7 +3,7 @@ namespace UnityEngine
 {
     public class ParticleSystem : Component
     {
-        bool emissionEnabled = true, collisionEnabled;
+        bool collisionEnabled;
         MinMaxCurve rate = 10f;
 
         public bool isPlaying { get; private set; }
@@ -25,23 +25,9 @@ namespace UnityEngine
             isPaused = false;
         }
 
-        public void Pause(bool withChildren = true)
-        {
-            isPlaying = false;
-            isPaused = true;
-        }
-
         public void Clear(bool withChildren = true) => particleCount = 0;
 
         public void Emit(int count) => particleCount += count;
-
-        public void Emit(EmitParams emitParams, int count) => particleCount += count;
-
-        public struct EmitParams
-        {
-            public Vector3 position { get; set; }
-            public Vector3 velocity { get; set; }
-        }
 
         public struct MinMaxCurve
         {
@@ -62,12 +48,6 @@ namespace UnityEngine
             internal EmissionModule(ParticleSystem ps)
             {
                 this.ps = ps;
-            }
-
-            public bool enabled
-            {
-                get => ps.emissionEnabled;
-                set => ps.emissionEnabled = value;
             }
 
             public MinMaxCurve rateOverTime

@@ -7,9 +7,5 @@ namespace UnityEngine
         public Vector2 normal { get; set; }
         public float distance { get; set; }
         public Collider2D collider { get; set; }
-        public Rigidbody2D rigidbody => collider != null ? collider.attachedRigidbody : null;
-        public Transform transform => collider != null ? collider.transform : null;
-
-        public static implicit operator bool(RaycastHit2D hit) => hit.collider != null;
     }
 }

@@ -16,18 +16,14 @@ namespace UnityEngine
         public float y { get => _y; set => _y = value; }
         public float width { get => _w; set => _w = value; }
         public float height { get => _h; set => _h = value; }
-        public Vector2 position { get => new Vector2(_x, _y); set { _x = value.x; _y = value.y; } }
         public Vector2 size { get => new Vector2(_w, _h); set { _w = value.x; _h = value.y; } }
-        public Vector2 center { get => new Vector2(_x + _w / 2f, _y + _h / 2f); set { _x = value.x - _w / 2f; _y = value.y - _h / 2f; } }
         public Vector2 min { get => new Vector2(xMin, yMin); set { xMin = value.x; yMin = value.y; } }
-        public Vector2 max { get => new Vector2(xMax, yMax); set { xMax = value.x; yMax = value.y; } }
         public float xMin { get => Math.Min(_x, _x + _w); set { var m = xMax; _x = value; _w = m - _x; } }
         public float yMin { get => Math.Min(_y, _y + _h); set { var m = yMax; _y = value; _h = m - _y; } }
         public float xMax { get => Math.Max(_x, _x + _w); set => _w = value - _x; }
         public float yMax { get => Math.Max(_y, _y + _h); set => _h = value - _y; }
 
         public bool Contains(Vector2 p) => p.x >= xMin && p.x < xMax && p.y >= yMin && p.y < yMax;
-        public bool Contains(Vector3 p) => Contains((Vector2)p);
 
         public static bool operator ==(Rect a, Rect b) => a._x == b._x && a._y == b._y && a._w == b._w && a._h == b._h;
         public static bool operator !=(Rect a, Rect b) => !(a == b);

@@ -1,7 +1,7 @@
 // Stand-in for UnityEngine.RenderTexture (a size and pixels that Blit and DrawTexture fill), written from what src/ calls.
 namespace UnityEngine
 {
-    public enum RenderTextureFormat { ARGB32 = 0, Depth = 1, Default = 7 }
+    public enum RenderTextureFormat { ARGB32 = 0, Default = 7 }
 
     public class RenderTexture : Texture
     {
@@ -19,15 +19,6 @@ namespace UnityEngine
             SetSize(width, height);
             this.depth = depth;
             this.format = format;
-        }
-
-        public bool Create()
-        {
-            return true;
-        }
-
-        public void Release()
-        {
         }
     }
 }

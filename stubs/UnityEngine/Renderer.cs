@@ -9,7 +9,6 @@ namespace UnityEngine
         public bool enabled { get; set; } = true;
         public int sortingOrder { get; set; }
         public string sortingLayerName { get; set; } = "Default";
-        public bool isVisible => enabled && gameObject.activeInHierarchy;
 
         public virtual Bounds bounds => new Bounds(transform.position, Vector3.zero);
 

@@ -1,11 +1,9 @@
-// Stand-in for UnityEngine.Texture (size, filter and wrap kept; pixels held in memory), written from what src/ calls.
+// Stand-in for UnityEngine.Texture (size and filter kept; pixels held in memory), written from what src/ calls.
 using System;
 
 namespace UnityEngine
 {
-    public enum FilterMode { Point, Bilinear, Trilinear }
-
-    public enum TextureWrapMode { Repeat, Clamp, Mirror, MirrorOnce }
+    public enum FilterMode { Point, Bilinear }
 
     public class Texture : Object
     {
@@ -14,7 +12,6 @@ namespace UnityEngine
         public int width { get; internal set; }
         public int height { get; internal set; }
         public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
-        public TextureWrapMode wrapMode { get; set; }
 
         internal void SetSize(int w, int h)
         {

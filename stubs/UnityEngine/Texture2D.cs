@@ -5,7 +5,7 @@ using System.IO.Compression;
 
 namespace UnityEngine
 {
-    public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
+    public enum TextureFormat { RGB24 = 3, RGBA32 = 4 }
 
     public class Texture2D : Texture
     {
@@ -32,11 +32,6 @@ namespace UnityEngine
             {
                 pixels[y * width + x] = color;
             }
-        }
-
-        public Color[] GetPixels()
-        {
-            return (Color[])pixels.Clone();
         }
 
         public void SetPixels(Color[] colors)

@@ -22,11 +22,6 @@ namespace UnityEngine
         public byte[] bytes { get; private set; } = new byte[0];
         public string error { get; private set; }
 
-        public bool isDone
-        {
-            get { return task.IsCompleted; }
-        }
-
         public override bool keepWaiting
         {
             get { return !task.IsCompleted; }

@@ -13,10 +13,5 @@ namespace UnityEngine.EventSystems
         {
             used = true;
         }
-
-        public void Reset()
-        {
-            used = false;
-        }
     }
 }

@@ -18,11 +18,6 @@ namespace UnityEngine.Events
             }
         }
 
-        protected void Remove(Delegate call)
-        {
-            Calls.Remove(call);
-        }
-
         protected Delegate[] Snapshot()
         {
             return Calls.ToArray();
@@ -31,11 +26,6 @@ namespace UnityEngine.Events
         private List<Delegate> Calls
         {
             get { return calls ?? (calls = new List<Delegate>()); }
-        }
-
-        public void RemoveAllListeners()
-        {
-            Calls.Clear();
         }
     }
 }

@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.Rendering, which src/ imports without using a member; this one enum lets the using resolve.
 namespace UnityEngine.Rendering
 {
-    public enum ShadowCastingMode { Off, On, TwoSided, ShadowsOnly }
+    public enum ShadowCastingMode { Off }
 }
