@@ -213,12 +213,15 @@ public class MainMenuTests : GameTest
     {
         var m = StartMenu();
         var list = m.Manager.GetActivitySetData(Middle(m));
-        if (state == "turning") { Click(m.RightButton); Host.Step(5); }
+        if (state == "turning") { Click(m.RightButton); Host.Step(5); m.Wheel.LoadScene("StickerBook"); }
         else { m.Wheel.OnGameSelected(0); Host.Step(); }
         m.Wheel.OnGameSelected(2);
-        m.Wheel.LoadScene("StickerBook");
         Host.Advance(2f);
         Assert.Equal(state == "turning" ? "MainMenu" : list.activities[0].levelName, SceneManager.GetActiveScene().name);
+        if (state == "loading") return;
+        m.Wheel.LoadScene("StickerBook");   // settled: loads
+        Host.Step();
+        Assert.Equal("StickerBook", SceneManager.GetActiveScene().name);
     }
 
     [Fact]
@@ -284,7 +287,7 @@ public class MainMenuTests : GameTest
     }
 
     [Fact]
-    public void ATripFromTheJournalComesBackToTheSameActivitysJournal()
+    public void ATripFromTheJournalToALevelComesBackToTheSameActivitysJournal()
     {
         var m = StartMenu();
         Click(m.ParentsButton);
@@ -293,9 +296,9 @@ public class MainMenuTests : GameTest
         Click(m.SectionButtons[2]);
         Host.Advance(0.5f);
         var journal = m.ParentsContent.GetComponentInChildren<JournalSection>();
-        journal.GoToStickerBook();
-        Host.Advance(1.5f);
-        Assert.Equal("StickerBook", SceneManager.GetActiveScene().name);
+        Click(journal.screenshots[0].transform.parent.GetComponent<Button>());   // a placeholder: the learning level
+        Host.Advance(2f);
+        Assert.Equal(m.Parents.learningExperienceScenes[3], SceneManager.GetActiveScene().name);
         Click(m.BackButton);
         Host.Advance(1.5f);
         var again = MainMenuScene.Current;
@@ -304,7 +307,6 @@ public class MainMenuTests : GameTest
         Assert.NotNull(again.ParentsContent.GetComponentInChildren<JournalSection>());
         Assert.True(again.BackButton.gameObject.activeSelf);
         Assert.Equal(0, PlayerPrefs.GetInt("ReturnToParents", -1));
-        Assert.Contains("Parents/Sticker Book/" + MainMenuScene.EnglishNames[3], Events());
     }
 
     // Job 5 -----------------------------------------------------------------------------------------------
@@ -403,10 +405,12 @@ public class MainMenuTests : GameTest
         Host.Advance(0.5f);
         var journal = m.ParentsContent.GetComponentInChildren<JournalSection>();
         journal.awardButton.OnPointerDown(new PointerEventData(EventSystem.current));
+        journal.GoToStickerBook();
         var events = Events();
         Assert.Contains("Parents/Activity Buttons/" + MainMenuScene.EnglishNames[2], events);
         Assert.Contains("Parents/Journal/", events);
         Assert.Contains("Parents/Award Sent/Star", events);
+        Assert.Contains("Parents/Sticker Book/" + MainMenuScene.EnglishNames[2], events);
         Assert.Equal("Ramp and Roll Up Close", m.Analytics.GetGameName("RR_UpClose"));
         Assert.Contains("MainMenu", m.Tracker.screens);
     }

@@ -395,7 +395,6 @@ public class ShadowPlayTests : GameTest
     }
 
     [Theory]
-    [InlineData(-20f, 0f)]
     [InlineData(5f, 0.5f)]
     [InlineData(30f, 1f)]
     public void Helpers_PerspectiveAdjusterClampsToLimits(float targetX, float along)

@@ -276,6 +276,7 @@ public class TrampolineTests : GameTest
     [Theory]
     [InlineData(2000, 1000, 400f, "panel_single_row", 9, 1, PanelType.FourColumn_OneRow, 3)]
     [InlineData(600, 1000, 400f, "panel_prefer_two_rows", 7, 12, PanelType.ThreeColumn_TwoRows, 2)]
+    [InlineData(600, 1000, 400f, "panel_prefer_two_rows", 3, 1, PanelType.ThreeColumn_OneRow, 0)]
     [InlineData(1024, 768, 160f, "panel_prefer_two_rows", 15, 20, PanelType.SevenColumn_TwoRows, 2)]
     [InlineData(768, 1024, 160f, "panel_large_icons", 4, 1, PanelType.Large_FourColumns_OneRow, 0)]
     public void PanelLayoutFollowsScreenAppCountAndDescription(int w, int h, float dpi, string type, int apps, int words, PanelType expected, int dots)

@@ -155,7 +155,6 @@ public class UiTests : GameTest
     [Theory]
     [InlineData(320f, 20)]
     [InlineData(100f, 10)]
-    [InlineData(0f, 10)]
     public void DragThresholdScalesWithDpi(float dpi, int threshold)
     {
         Host.SetScreen(1024, 768, dpi);

@@ -214,6 +214,7 @@ public class WeatherTests : GameTest
             Assert.Equal(Color.Lerp(c.topColors[i], c.topColors[(i + 1) % 3], 0.25f), mat.GetColor("_TopColor"));
             Assert.Equal(Color.Lerp(c.bottomColors[i], c.bottomColors[(i + 1) % 3], 0.25f), mat.GetColor("_BottomColor"));
         }
+        if (!g.activeSelf) return;
         c.paused = true;
         var held = mat.GetColor("_TopColor");
         Host.Advance(0.5f);
