@@ -420,4 +420,24 @@ public class TrampolineTests : GameTest
         Equal(parser == 0 ? 8 : 0, Tex(loc.stationLogoObject)?.width * Tex(loc.stationLogoObject)?.height ?? 0);
         AssertNoErrors();
     }
+    // Every panel type's settings hold the columns and rows its name gives.
+    [Fact]
+    public void PanelSettingsOfEachTypeFollowItsName()
+    {
+        PanelSettings.Initialize();
+        string[] numbers = { "Zero", "One", "Two", "Three", "Four", "Five", "Six", "Seven" };
+        foreach (PanelType type in Enum.GetValues(typeof(PanelType)))
+        {
+            if (type == PanelType.None) continue;
+            var words = type.ToString().Split('_').Select(w => Array.FindIndex(numbers, n => w.StartsWith(n))).Where(n => n > 0).ToArray();
+            var s = PanelSettings.GetSettingsForType(type);
+            Equal(words, new[] { s.columns, s.rows });
+        }
+    }
+
+    [Theory]
+    [InlineData("1E88E5", 0x1E, 0x88, 0xE5)]
+    [InlineData("ff0080", 0xFF, 0x00, 0x80)]
+    public void HexToColorReadsRedGreenBlue(string hex, int r, int g, int b) =>
+        Equal(new Color(r / 255f, g / 255f, b / 255f, 1f), HexToColor.ColorFromHexString(hex));
 }
