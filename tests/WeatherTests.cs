@@ -77,6 +77,16 @@ public class WeatherTests : GameTest
         Assert.Contains(m.vo.currentClipName, new[] { "animals_prompt", "characters_prompt" });
     }
 
+    // Once the temperature is used, the 12 s prompt points at the precipitation buttons instead.
+    [Fact]
+    public void PrecipitationArrowPromptsOnceTheTemperatureIsUsed()
+    {
+        var m = Learning();
+        m.tempSlider.value = 40;
+        Host.Advance(12.2f);
+        Assert.Equal("sun_to", m.vo.currentClipName);
+    }
+
     [Theory]
     [InlineData(72, 50, "trans_sumweather_winweather", "cold")]
     [InlineData(50, 51, "trans_winweather_sumweather", "hot")]
