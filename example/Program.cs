@@ -121,7 +121,6 @@ static class ExampleProgram
         if (m.MainMenuCanvas.enabled)
         {
             Console.WriteLine("section: " + m.SectionTitleText.text + " (" + m.Manager.currentSubMenu + ")");
-            var set = m.ActivitySets.FirstOrDefault(a => a.section == m.Manager.currentSubMenu);
             var list = m.Manager.GetActivitySetData(m.Manager.currentSubMenu);
             if (list != null)
                 Console.WriteLine("games: " + string.Join(", ", list.activities.Select((a, i) => i + " " + a.activityName)));

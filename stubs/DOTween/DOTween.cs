@@ -30,7 +30,7 @@ namespace DG.Tweening
             Tweener t = null;
             t = new ValueTweener<float>(getter, setter, endValue, duration, null, (a, b, e) =>
             {
-                float v = a + (b - a) * e;
+                float v = Lerp(a, b, e);
                 return t.snapping ? (float)System.Math.Round(v) : v;
             });
             return t;
@@ -99,19 +99,20 @@ namespace DG.Tweening
             return a + (b - a) * e;
         }
 
+        // Eases may overshoot (OutBack), so the value types' unclamped lerps.
         internal static Vector2 Lerp(Vector2 a, Vector2 b, float e)
         {
-            return new Vector2(Lerp(a.x, b.x, e), Lerp(a.y, b.y, e));
+            return Vector2.LerpUnclamped(a, b, e);
         }
 
         internal static Vector3 Lerp(Vector3 a, Vector3 b, float e)
         {
-            return new Vector3(Lerp(a.x, b.x, e), Lerp(a.y, b.y, e), Lerp(a.z, b.z, e));
+            return Vector3.LerpUnclamped(a, b, e);
         }
 
         internal static Color Lerp(Color a, Color b, float e)
         {
-            return new Color(Lerp(a.r, b.r, e), Lerp(a.g, b.g, e), Lerp(a.b, b.b, e), Lerp(a.a, b.a, e));
+            return Color.LerpUnclamped(a, b, e);
         }
     }
 }

@@ -35,11 +35,7 @@ namespace DG.Tweening
             {
                 return;
             }
-            if (!started)
-            {
-                started = true;
-                Startup();
-            }
+            EnsureStarted();
             float t = time - delay;
             bool done = loops >= 0 && t >= duration * Math.Max(loops, 1) || duration <= 0f;
             int reached = done ? Math.Max(loops, 1) : (int)(t / duration);
@@ -59,6 +55,15 @@ namespace DG.Tweening
             else
             {
                 Apply(t - completedLoops * duration);
+            }
+        }
+
+        void EnsureStarted()
+        {
+            if (!started)
+            {
+                started = true;
+                Startup();
             }
         }
 
@@ -107,11 +112,7 @@ namespace DG.Tweening
                 active = false;
                 return;
             }
-            if (!started)
-            {
-                started = true;
-                Startup();
-            }
+            EnsureStarted();
             Apply(duration);
             Finish();
         }

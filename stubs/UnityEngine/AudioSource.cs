@@ -4,25 +4,20 @@ namespace UnityEngine
     public class AudioSource : Behaviour
     {
         bool playing;
-        float start, pausedAt, oneShotEnd = float.NegativeInfinity;
+        float start;
 
         public AudioClip clip { get; set; }
         public float volume { get; set; } = 1f;
         public bool loop { get; set; }
         public bool playOnAwake { get; set; } = true;
-        public bool isPaused { get; private set; }
 
-        public bool isPlaying => (playing && clip != null && (loop || Time.time < start + clip.length)) || Time.time < oneShotEnd;
+        public bool isPlaying => playing && clip != null && (loop || Time.time < start + clip.length);
 
         public float time
         {
             get
             {
-                if (isPaused)
-                {
-                    return pausedAt;
-                }
-                if (!isPlaying || clip == null || clip.length <= 0f)
+                if (!isPlaying || clip.length <= 0f)
                 {
                     return 0f;
                 }
@@ -37,15 +32,12 @@ namespace UnityEngine
         public void PlayDelayed(float delay)
         {
             playing = true;
-            isPaused = false;
             start = Time.time + delay;
         }
 
         public void Stop()
         {
             playing = false;
-            isPaused = false;
-            oneShotEnd = float.NegativeInfinity;
         }
     }
 }

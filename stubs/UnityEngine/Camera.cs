@@ -48,7 +48,12 @@ namespace UnityEngine
 
         public float aspect
         {
-            get => fixedAspect ?? pixelRect.width / pixelRect.height;
+            get
+            {
+                if (fixedAspect.HasValue) return fixedAspect.Value;
+                Rect r = pixelRect;
+                return r.width / r.height;
+            }
             set => fixedAspect = value;
         }
 

@@ -5,23 +5,11 @@ namespace UnityEngine
 {
     public abstract class Collider2D : Behaviour
     {
-
         public bool isTrigger { get; set; }
         public Vector2 offset { get; set; }
         public PhysicsMaterial2D sharedMaterial { get; set; }
 
-        public Rigidbody2D attachedRigidbody
-        {
-            get
-            {
-                for (var t = transform; t != null; t = t.parent)
-                {
-                    var b = t.GetComponent<Rigidbody2D>();
-                    if (b != null) return b;
-                }
-                return null;
-            }
-        }
+        public Rigidbody2D attachedRigidbody => transform.InParents<Rigidbody2D>();
 
         internal bool Live => this != null && enabled && gameObject.activeInHierarchy;
 

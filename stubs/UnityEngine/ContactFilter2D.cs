@@ -10,6 +10,6 @@ namespace UnityEngine
         public bool useLayerMask;
         public LayerMask layerMask;
 
-        internal bool Passes(Collider2D c) => (useTriggers || !c.isTrigger) && (!useLayerMask || (layerMask.value & (1 << c.gameObject.layer)) != 0);
+        internal bool Passes(Collider2D c) => (useTriggers || !c.isTrigger) && (!useLayerMask || c.gameObject.InLayers(layerMask));
     }
 }

@@ -41,6 +41,7 @@ namespace UnityEngine
         public int layer { get; set; }
         public string tag { get; set; } = "Untagged";
         public bool activeSelf => activeSelfFlag;
+        internal bool InLayers(int mask) => (mask & (1 << layer)) != 0;
         public bool activeInHierarchy => activeSelfFlag && (tr.parent is null || tr.parent.gameObject.activeInHierarchy);
 
         public void SetActive(bool value)
@@ -100,28 +101,30 @@ namespace UnityEngine
         public void SendMessage(string methodName) => SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
         public void SendMessage(string methodName, object value) => SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
         public void SendMessage(string methodName, SendMessageOptions options) => SendMessage(methodName, null, options);
-        public void SendMessage(string methodName, object value, SendMessageOptions options)
-        {
-            if (!Messages.Send(this, methodName, value) && options == SendMessageOptions.RequireReceiver)
-                Debug.LogError("SendMessage " + methodName + " has no receiver!");
-        }
+        public void SendMessage(string methodName, object value, SendMessageOptions options) =>
+            Received(Messages.Send(this, methodName, value), methodName, options);
         public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
         {
             bool any = false;
             for (var t = tr; t is not null; t = t.parent) any |= Messages.Send(t.gameObject, methodName, value);
+            Received(any, methodName, options);
+        }
+        static void Received(bool any, string methodName, SendMessageOptions options)
+        {
             if (!any && options == SendMessageOptions.RequireReceiver) Debug.LogError("SendMessage " + methodName + " has no receiver!");
         }
 
         public static GameObject Find(string name)
         {
+            var path = name.Trim('/').Split('/');
+            bool rooted = name.StartsWith("/");
             foreach (var go in Host.AllObjects)
             {
                 if (!go.activeInHierarchy) continue;
-                var path = name.Trim('/').Split('/');
                 var t = go.tr;
                 int i = path.Length - 1;
                 while (i >= 0 && t is not null && t.gameObject.name == path[i]) { t = t.parent; i--; }
-                if (i < 0 && (!name.StartsWith("/") || t is null)) return go;
+                if (i < 0 && (!rooted || t is null)) return go;
             }
             return null;
         }

@@ -144,7 +144,7 @@ namespace StandIn
 
         static void Broadcast(string message)
         {
-            foreach (var b in Live()) if (b.lcStarted && b.lcEnabled) Messages.Call(b, message);
+            foreach (var b in Live()) if (b.lcStarted) Messages.Call(b, message);
         }
 
         internal static void Register(GameObject go) => objects.Add(go);

@@ -41,7 +41,7 @@ namespace UnityEngine
         public static Object[] FindObjectsOfType(Type type)
         {
             var found = new List<Object>();
-            foreach (var go in Host.AllObjects.ToList())
+            foreach (var go in Host.AllObjects)
             {
                 if (!go.activeInHierarchy) continue;
                 if (type.IsInstanceOfType(go)) found.Add(go);

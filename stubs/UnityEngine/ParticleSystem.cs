@@ -7,23 +7,14 @@ namespace UnityEngine
         MinMaxCurve rate = 10f;
 
         public bool isPlaying { get; private set; }
-        public bool isPaused { get; private set; }
         public int particleCount { get; private set; }
 
         public EmissionModule emission => new EmissionModule(this);
         public CollisionModule collision => new CollisionModule(this);
 
-        public void Play(bool withChildren = true)
-        {
-            isPlaying = true;
-            isPaused = false;
-        }
+        public void Play(bool withChildren = true) => isPlaying = true;
 
-        public void Stop(bool withChildren = true)
-        {
-            isPlaying = false;
-            isPaused = false;
-        }
+        public void Stop(bool withChildren = true) => isPlaying = false;
 
         public void Clear(bool withChildren = true) => particleCount = 0;
 

@@ -19,7 +19,7 @@ namespace UnityEngine
         {
             var hits = new List<RaycastHit>();
             foreach (var c in Object.FindObjectsOfType<Collider>())
-                if (c.Live && (layerMask & (1 << c.gameObject.layer)) != 0 && c.Raycast(ray, maxDistance, out var hit)) hits.Add(hit);
+                if (c.Live && c.gameObject.InLayers(layerMask) && c.Raycast(ray, maxDistance, out var hit)) hits.Add(hit);
             return hits.OrderBy(h => h.distance).ToArray();
         }
     }

@@ -7,18 +7,18 @@ namespace UnityEngine
     public static class Physics2D
     {
         public const int DefaultRaycastLayers = ~4;
-        public const int AllLayers = -1;
 
         static List<(Collider2D a, Collider2D b, bool trigger)> contacts = new List<(Collider2D, Collider2D, bool)>();
 
         static List<Collider2D> Colliders(int mask) =>
-            Object.FindObjectsOfType<Collider2D>().Where(c => c.Live && (mask & (1 << c.gameObject.layer)) != 0).ToList();
+            Object.FindObjectsOfType<Collider2D>().Where(c => c.Live && c.gameObject.InLayers(mask)).ToList();
 
         public static void Simulate(float step)
         {
-            var bodies = Object.FindObjectsOfType<Rigidbody2D>().Where(b => b.simulated).ToList();
-            var colliders = Colliders(AllLayers);
-            foreach (var e in Object.FindObjectsOfType<Effector2D>())
+            var all = Object.FindObjectsOfType(typeof(Component)); // one walk of the scene for every kind used below
+            var bodies = all.OfType<Rigidbody2D>().Where(b => b.simulated).ToList();
+            var colliders = all.OfType<Collider2D>().Where(c => c.Live).ToList();
+            foreach (var e in all.OfType<Effector2D>())
             {
                 if (!e.enabled) continue;
                 var touched = new HashSet<Rigidbody2D>();
@@ -34,7 +34,7 @@ namespace UnityEngine
                     }
                 }
             }
-            foreach (var f in Object.FindObjectsOfType<ConstantForce2D>())
+            foreach (var f in all.OfType<ConstantForce2D>())
             {
                 var b = f.GetComponent<Rigidbody2D>();
                 if (!f.enabled || b == null) continue;

@@ -43,6 +43,7 @@ namespace UnityEngine
                 if (shared.Length == 0)
                 {
                     shared = new[] { new Material(Shader.Find("Standard")) };
+                    instanced = true; // already this renderer's own; no copy of it is needed
                 }
                 return materials[0];
             }

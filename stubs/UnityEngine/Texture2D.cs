@@ -9,6 +9,8 @@ namespace UnityEngine
 
     public class Texture2D : Texture
     {
+        static readonly byte[] PngSignature = { 137, 80, 78, 71, 13, 10, 26, 10 };
+
         public TextureFormat format { get; private set; }
 
         public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true)
@@ -58,8 +60,7 @@ namespace UnityEngine
 
         public bool LoadImage(byte[] data, bool markNonReadable = false)
         {
-            byte[] sig = { 137, 80, 78, 71, 13, 10, 26, 10 };
-            if (data == null || data.Length < 24 || !data.AsSpan(0, 8).SequenceEqual(sig) || data[12] != 'I' || data[13] != 'H' || data[14] != 'D' || data[15] != 'R')
+            if (data == null || data.Length < 24 || !data.AsSpan(0, 8).SequenceEqual(PngSignature) || data[12] != 'I' || data[13] != 'H' || data[14] != 'D' || data[15] != 'R')
             {
                 return false;
             }
@@ -92,7 +93,7 @@ namespace UnityEngine
                 raw.WriteTo(zs);
             }
             var png = new MemoryStream();
-            png.Write(new byte[] { 137, 80, 78, 71, 13, 10, 26, 10 });
+            png.Write(PngSignature);
             var ihdr = new byte[13];
             WriteBigEndian(ihdr, 0, width);
             WriteBigEndian(ihdr, 4, height);

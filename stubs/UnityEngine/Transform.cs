@@ -83,6 +83,17 @@ namespace UnityEngine
             }
             return t;
         }
+        // The first live T on this transform or one above it.
+        internal T InParents<T>() where T : Component
+        {
+            for (var t = this; t != null; t = t.parentT)
+            {
+                var c = t.GetComponent<T>();
+                if (c != null) return c;
+            }
+            return null;
+        }
+
         internal void CopyLocal(Transform from)
         {
             localPos = from.localPos;

@@ -10,13 +10,11 @@ namespace UnityEngine.EventSystems
 
         public PointerEventData(EventSystem eventSystem) : base(eventSystem)
         {
-            eligibleForClick = true;
         }
 
         public Vector2 position { get; set; }
         public Vector2 delta { get; set; }
         public GameObject pointerPress { get; set; }
         public InputButton button { get; set; }
-        public bool eligibleForClick { get; set; }
     }
 }

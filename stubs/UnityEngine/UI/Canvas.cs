@@ -16,12 +16,9 @@ namespace UnityEngine
 
         private void FitScreen()
         {
-            for (Transform t = transform.parent; t != null; t = t.parent)
+            if (transform.parent != null && transform.parent.InParents<Canvas>() != null)
             {
-                if (t.GetComponent<Canvas>() != null)
-                {
-                    return;
-                }
+                return; // a nested canvas keeps its own layout
             }
             RectTransform rt = GetComponent<RectTransform>();
             rt.sizeDelta = new Vector2(Screen.width, Screen.height);

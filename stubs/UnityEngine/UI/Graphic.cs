@@ -16,18 +16,7 @@ namespace UnityEngine.UI
 
         public Canvas canvas
         {
-            get
-            {
-                for (Transform t = transform; t != null; t = t.parent)
-                {
-                    Canvas c = t.GetComponent<Canvas>();
-                    if (c != null)
-                    {
-                        return c;
-                    }
-                }
-                return null;
-            }
+            get { return transform.InParents<Canvas>(); }
         }
 
         public virtual void SetNativeSize()
