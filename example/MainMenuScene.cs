@@ -2,6 +2,7 @@
 // fields set as the inspector sets them, prefabs as templates under an inactive holder, blank art and silent sounds.
 // Used by the example program and by the tests; it adds no behaviour of its own.
 using System;
+using StandIn;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -39,6 +40,15 @@ public class MainMenuScene
             Array.Copy(levels, 0, all, 2, levels.Length);
             return all;
         }
+    }
+
+    /// <summary>The host's part for these scenes: the build settings' list, the menu built on each load, every other scene empty but for its event system.</summary>
+    public static void Register()
+    {
+        Host.SetScenes(BuildScenes);
+        Host.SceneBuilders["MainMenu"] = () => Build();
+        foreach (var scene in BuildScenes)
+            if (scene != "MainMenu") Host.SceneBuilders[scene] = () => new GameObject("EventSystem").AddComponent<EventSystem>();
     }
 
     /// <summary>The scene built last (after a return to the menu, the new one).</summary>

@@ -18,10 +18,7 @@ static class ExampleProgram
     {
         Host.Reset(Path.Combine(Path.GetTempPath(), "science-game-example"));
         Host.SetScreen(1024, 768, 160f);
-        Host.SetScenes(MainMenuScene.BuildScenes);
-        Host.SceneBuilders["MainMenu"] = () => MainMenuScene.Build();
-        foreach (var level in MainMenuScene.BuildScenes.Skip(1))
-            Host.SceneBuilders[level] = () => new GameObject("EventSystem").AddComponent<EventSystem>();
+        MainMenuScene.Register();
 
         SceneManager.LoadScene("MainMenu");
         Host.Step(FramesPerCommand);

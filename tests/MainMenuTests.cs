@@ -17,10 +17,8 @@ public class MainMenuTests : GameTest
 
     MainMenuScene StartMenu()
     {
-        Host.SetScenes(MainMenuScene.BuildScenes);
+        MainMenuScene.Register();
         Host.SceneBuilders["MainMenu"] = () => { menuLoads++; MainMenuScene.Build(); };
-        foreach (var level in MainMenuScene.BuildScenes.Skip(1))
-            Host.SceneBuilders[level] = () => new GameObject("EventSystem").AddComponent<EventSystem>();
         SceneManager.LoadScene("MainMenu");
         Host.Advance(1f);
         return MainMenuScene.Current;

@@ -18,9 +18,7 @@ public class ParentsTests : GameTest
 
     static MainMenuScene Menu()
     {
-        Host.SetScenes(MainMenuScene.BuildScenes);
-        Host.SceneBuilders["MainMenu"] = () => MainMenuScene.Build();
-        foreach (var level in MainMenuScene.BuildScenes.Skip(1)) Host.SceneBuilders[level] = () => new GameObject("EventSystem").AddComponent<EventSystem>();
+        MainMenuScene.Register();
         SceneManager.LoadScene("MainMenu");
         Host.Advance(0.6f);
         return MainMenuScene.Current;
