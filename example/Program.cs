@@ -13,6 +13,7 @@ using UnityEngine.UI;
 static class ExampleProgram
 {
     const int FramesPerCommand = 90;
+    static bool notShown;
 
     static void Main(string[] args)
     {
@@ -32,12 +33,13 @@ static class ExampleProgram
             if (words.Length == 0) continue;
             string arg = words.Length > 1 ? words[1] : null;
             int frames = FramesPerCommand;
-            int errors = Host.Exceptions.Count;
+            int errors = Host.Exceptions.Count, movies = Host.PlayedMovies.Count;
+            notShown = false;
             var m = MainMenuScene.Current;
             switch (words[0].ToLowerInvariant())
             {
                 case "help":
-                    Console.WriteLine("left | right | play N | parents | section tips|activities|journal | activity N | language | award | stickers | back | step N | quit");
+                    Console.WriteLine("left | right | play N | info | parents | section tips|activities|journal | activity N | language | award | stickers | back | step N | quit");
                     continue;
                 case "quit":
                 case "exit":
@@ -51,6 +53,7 @@ static class ExampleProgram
                     if (game < 0 || game >= games.Length) { Console.WriteLine("play: 0.." + (games.Length - 1)); continue; }
                     Click(games[game]);
                     break;
+                case "info": Click(m.InfoButton); break;
                 case "parents": Click(m.ParentsButton); break;
                 case "section":
                     string[] sections = { "tips", "activities", "journal" };
@@ -82,7 +85,9 @@ static class ExampleProgram
                     Console.WriteLine("unknown command '" + words[0] + "' (help lists them)");
                     continue;
             }
+            if (notShown) continue;
             Host.Step(frames);
+            foreach (var movie in Host.PlayedMovies.Skip(movies)) Console.WriteLine("movie: " + movie);
             foreach (var e in Host.Exceptions.Skip(errors)) Console.WriteLine("error: " + (Environment.GetEnvironmentVariable("EXAMPLE_TRACE") != null ? e.ToString() : e.Message));
             Show();
         }
@@ -93,6 +98,14 @@ static class ExampleProgram
     static void Click(Button button)
     {
         if (button == null) return;
+        Transform t = button.transform;
+        while (t != null && t.GetComponent<Canvas>() == null) t = t.parent;
+        if (!button.gameObject.activeInHierarchy || t == null || !t.GetComponent<Canvas>().enabled)
+        {
+            Console.WriteLine(button.name + ": not shown");
+            notShown = true;
+            return;
+        }
         button.OnPointerClick(new PointerEventData(EventSystem.current) { button = PointerEventData.InputButton.Left });
     }
 

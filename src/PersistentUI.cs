@@ -203,7 +203,7 @@ public class PersistentUI : MonoBehaviour
 
     void PlayIntroMovie()
     {
-        if (sceneData.introMovie != null)
+        if (sceneData != null && sceneData.introMovie != null)
         {
             Handheld.PlayFullScreenMovie(sceneData.introMovie, Color.black, FullScreenMovieControlMode.CancelOnInput, FullScreenMovieScalingMode.AspectFill);
         }

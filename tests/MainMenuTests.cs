@@ -181,6 +181,7 @@ public class MainMenuTests : GameTest
     {
         var m = StartMenu();
         var list = m.Manager.GetActivitySetData(Middle(m));
+        Click(m.InfoButton); // before any level: no movie
         Click(m.GameButtons[(int)Middle(m)][1]);
         var ui = m.PersistentUI;
         Assert.True(ui.Loading);

@@ -129,9 +129,10 @@ public class TrampolineTests : GameTest
 
         (topBar = Go("Top Bar", r)).AddComponent<TopBar>().backgroundObject = Go("Top BG", topBar.transform);
         bar = Go("Top Bar Button Controller", topBar.transform).AddComponent<TopBarButtonController>();
-        (settingsView, parentsView) = (Go("Settings View", r, 0, -50), Go("Parents View", r, 0, -50));
+        (bar.verticalScrollSettings, bar.verticalScrollParents) = (Box<VerticalScroll>("Settings View", r, 0, -50, 0, 40, 40), Box<VerticalScroll>("Parents View", r, 0, -50, 0, 40, 40));
+        (settingsView, parentsView) = (bar.verticalScrollSettings.gameObject, bar.verticalScrollParents.gameObject);
         (bar.verticalScrollObjectSettings, bar.verticalScrollObjectParents) = (settingsView, parentsView);
-        (bar.verticalScrollSettings, bar.verticalScrollParents) = (settingsView.AddComponent<VerticalScroll>(), parentsView.AddComponent<VerticalScroll>());
+        foreach (var s in new[] { bar.verticalScrollSettings, bar.verticalScrollParents }) (s.childCarousels, s.minPosition) = (new System.Collections.Generic.List<HorizontalCarousel>(), 6.5f);
         (bar.moreAppsController, bar.moreAppsViewController, maButton.topBarButtonController) = (view, view, bar);
         Box<SettingsPullButton>("Close", settingsView.transform, 0, -1, -1, 1, 1).topBarButtonController = bar;
         Box<ParentsPullButton>("Close", parentsView.transform, 0, -1, -1, 1, 1).topBarButtonController = bar;
@@ -398,9 +399,14 @@ public class TrampolineTests : GameTest
         {
             Host.Advance(0.6f);
             Equal(V(0, cam.orthographicSize), shown.transform.position);
+            Drag(V(0, -4), V(0, 0));
+            True(shown.transform.position.y > cam.orthographicSize + 3.5f);
+            Drag(V(0, 5), V(0, -5));
+            Host.Advance(1f);
+            Equal(V(0, 6.5f), shown.transform.position);
             Tap(shown.GetComponentInChildren<Button>());
             Host.Advance(0.8f);
-            Equal((Bar.Idle, V(0, -cam.orthographicSize - 1)), (bar.state, shown.transform.position));
+            Equal((Bar.Idle, V(0, -cam.orthographicSize - 1), VerticalScroll.State.Disabled), (bar.state, shown.transform.position, shown.GetComponent<VerticalScroll>().state));
         }
         AssertNoErrors();
     }

@@ -199,8 +199,22 @@ namespace VELVATIX.Trampoline
 					    "oncompleteTarget", gameObject));
 	}
 
+	private void PushAnimationFinished()
+	{
+	    if (state == State.SettingsPushed)
+	    {
+		verticalScrollSettings.state = VerticalScroll.State.None;
+	    }
+	    else if (state == State.ParentsPushed)
+	    {
+		verticalScrollParents.state = VerticalScroll.State.None;
+	    }
+	}
+
 	public void topBarPull(GameObject view)
 	{
+	    verticalScrollSettings.state = VerticalScroll.State.Disabled;
+	    verticalScrollParents.state = VerticalScroll.State.Disabled;
 	    float time = 0.75f;
 	    string easeType = "easeinoutcubic";
 	    iTween.MoveTo(view, iTween.Hash("position", this.pulledPosition,
