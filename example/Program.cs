@@ -98,9 +98,9 @@ static class ExampleProgram
     static void Click(Button button)
     {
         if (button == null) return;
-        Transform t = button.transform;
-        while (t != null && t.GetComponent<Canvas>() == null) t = t.parent;
-        if (!button.gameObject.activeInHierarchy || t == null || !t.GetComponent<Canvas>().enabled)
+        Canvas canvas = null;
+        for (var t = button.transform; t != null && canvas == null; t = t.parent) canvas = t.GetComponent<Canvas>();
+        if (!Shows(button.gameObject) || canvas == null || !canvas.enabled)
         {
             Console.WriteLine(button.name + ": not shown");
             notShown = true;
