@@ -20,6 +20,6 @@ public class CustomCenterOfMass : MonoBehaviour {
 
 	void OnDrawGizmosSelected () {
 		Gizmos.color = Color.green;
-		Gizmos.DrawSphere (this.transform.localPosition + this.centerOfMass, 0.1f);
+		Gizmos.DrawSphere (this.transform.TransformPoint (this.centerOfMass), 0.1f);
 	}
 }

@@ -88,7 +88,7 @@ public class DrawTrench : MonoBehaviour {
         int tH = stencil.height;
 
         RenderTexture.active = rt;
-        Matrix4x4 m = Matrix4x4.Ortho(0, 1280, 0, 720, -1, 1);
+        Matrix4x4 m = Matrix4x4.Ortho(0, tW, 0, tH, -1, 1);
 
         GL.LoadIdentity();
         GL.LoadProjectionMatrix(m);
@@ -96,5 +96,9 @@ public class DrawTrench : MonoBehaviour {
         Graphics.DrawTexture(new Rect((int)pixelPosition.x - pr2, (int)pixelPosition.y - pr2, paintRadius, paintRadius), brush);
 
         RenderTexture.active = null;
+    }
+
+    void OnDestroy() {
+        Destroy(rt);
     }
 }

@@ -323,7 +323,7 @@ public class GU_Learning_Manager : MonoBehaviour {
     /// </summary>
     /// <param name="direction">Direction.</param>
     public void CycleClosetClothes(int direction) {
-        DOTween.Clear();
+        bodyButtons.ForEach(button => DOTween.Kill(button.transform));
 
         if (direction == 1) {
             bodyButtons.Insert(0, bodyButtons[bodyButtons.Count - 1]);

@@ -27,7 +27,7 @@ public class OverlapDespawn : MonoBehaviour {
 		despawnEvent = GetComponent<DespawnEvent>();
 		// The buffer holds maxOverlaps entries, so the count cannot exceed it and the test is
 		// effectively equality; with 0, every check despawns.
-		overlapResults = new CircleCollider2D[maxOverlaps];
+		overlapResults = new Collider2D[maxOverlaps];
 
 		CircleCollider2D[] colliders = GetComponents<CircleCollider2D>();
 

@@ -30,4 +30,10 @@ public class RTShadowSprite : MonoBehaviour {
 
         RenderTexture.active = null;
     }
+
+    void OnDestroy()
+    {
+        Destroy(rt);
+        Destroy(tex);
+    }
 }

@@ -18,4 +18,9 @@ public class RenderShadows : MonoBehaviour
     {
 
     }
+
+    void OnDestroy()
+    {
+        Destroy(rt);
+    }
 }

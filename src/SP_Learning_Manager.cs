@@ -154,6 +154,11 @@ public class SP_Learning_Manager : MonoBehaviour
         {
             StopCoroutine(timeout);
         }
+        if (sunTweenSequence != null)
+        {
+            sunTweenSequence.Kill();
+            sunTweenSequence = null;
+        }
 
         canDragSun = false;
         isBeingDragged = false;

@@ -369,6 +369,7 @@ public class StickerBookManager : MonoBehaviour
 		Texture2D tex = new Texture2D(Screen.width, Screen.height);
 		tex.ReadPixels(Camera.pixelRect, 0, 0);
 		System.IO.File.WriteAllBytes(GetImagePath(), tex.EncodeToPNG());
+		Destroy(tex);
 
 		foreach (var g in HideFromScreenshot)
 		{

@@ -59,11 +59,11 @@ public class ToggleDrawer : MonoBehaviour {
 
     /// <summary>
     /// Start never sets these items, so their scene state must already match the starting isOpen.
-    /// Each one is inverted from what activeInHierarchy reports.
+    /// Each one is inverted from what activeSelf reports.
     /// </summary>
     void ToggleItems() {
         for (int x = 0; x < toggleItems.Length; x++) {
-            toggleItems[x].SetActive(!toggleItems[x].activeInHierarchy);
+            toggleItems[x].SetActive(!toggleItems[x].activeSelf);
         }
     }
 }

@@ -206,9 +206,9 @@ public class TouchDrag : MonoBehaviour, IPointerDownHandler, IPointerUpHandler {
 
 	private void Release()
 	{
+		isBeingDragged = false;
 		if(interactable)
 		{
-			isBeingDragged = false;
 			lastDroppedPosition = transform.position;
 			releaseEvent.Invoke();
 			if(overrideRigidbody && body != null)

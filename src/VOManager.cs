@@ -153,6 +153,7 @@ public class VOManager : MonoBehaviour {
 
 		if (source.clip == null) {
 			Debug.LogError("Audio Clip is null");
+			Play ();
 			return;
 		}
 

@@ -187,8 +187,8 @@ public class WC_Learning_Manager : MonoBehaviour {
     string GetAnimationString(bool changeTemp) {
 
         //deal with sun and snow transition exception
-        if((lastSeason == WeatherSeason.ICE && season == WeatherSeason.SUMMER)
-            || (lastSeason == WeatherSeason.SUMMER && season == WeatherSeason.ICE)) {
+        if(changeTemp && ((lastSeason == WeatherSeason.ICE && season == WeatherSeason.SUMMER)
+            || (lastSeason == WeatherSeason.SUMMER && season == WeatherSeason.ICE))) {
             return "idle_" + SeasonToAnimName(season) + (isPrecipitating ? "weather" : string.Empty);
         }
 

@@ -52,7 +52,7 @@ public class WaterSpawner : MonoBehaviour
         while (currentY > spawnerHeight)
 		{
             //until it reaches the right end of the spawner width
-            while (currentX < spawnerWidth)
+            while (currentX < spawnerWidth && currentSpawnedObjects < maxSpawnedObjects)
 			{
                 SimplePool.Spawn(waterPrefab, new Vector3(currentX + this.transform.position.x, currentY + this.transform.position.y, this.transform.position.z), this.transform.rotation);
                 TrackSpawn();

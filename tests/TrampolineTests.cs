@@ -382,7 +382,7 @@ public class TrampolineTests : GameTest
     [InlineData(TopBarButtonType.Settings_Circle, Bar.SettingsPushed, "Settings/Open")]
     [InlineData(TopBarButtonType.Parents_Bar, Bar.ParentsPushed, "Parents/Open")]
     [InlineData(TopBarButtonType.Supervision_Bar, Bar.SupervisionPushed, "SuperVision/Open")]
-    [InlineData(TopBarButtonType.InAppPurchase_Bar, Bar.InAppPurchasePushed, "MoreApps/Open")]
+    [InlineData(TopBarButtonType.InAppPurchase_Bar, Bar.InAppPurchasePushed, "InAppPurchase/Open")]
     public void TopBarButtonPushesItsViewAndPullButtonBringsItDown(TopBarButtonType type, Bar pushed, string log)
     {
         Build();

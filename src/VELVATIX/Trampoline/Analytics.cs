@@ -66,7 +66,7 @@ namespace VELVATIX.Trampoline
 
         public static void LogInAppPurchasePushed()
         {
-            instance.googleAnalytics.LogEvent( new EventHitBuilder().SetEventCategory( thePropertyAppName ).SetEventAction( "MoreApps" ).SetEventLabel( "Open" ) );
+            instance.googleAnalytics.LogEvent( new EventHitBuilder().SetEventCategory( thePropertyAppName ).SetEventAction( "InAppPurchase" ).SetEventLabel( "Open" ) );
         }
 
         public static void LogInAppPurchasePulled()

@@ -194,7 +194,7 @@ namespace VELVATIX.Trampoline
 				return;
 			}
 
-			if (currentTouchNumber != theTouchInfo.touchNumber)
+			if (state != State.Scrolling || currentTouchNumber != theTouchInfo.touchNumber)
 			{
 				return;
 			}
