@@ -23,7 +23,7 @@ public class AudioTests : GameTest
     static VOManager Voice(out AudioSource source)
     {
         var vo = Inactive<VOManager>(out var go);
-        vo.clipList = new[] { Set("hello", 1f), Set("bye", 0.5f), Set("once", 0.5f, 1) };
+        vo.clipList = new[] { Set("hello", 1f), Set("bye", 0.5f), Set("once", 0.5f, 1), new VOManager.LocalizedClipSet { name = "mute" } };
         go.SetActive(true);
         source = go.GetComponent<AudioSource>();
         return vo;
@@ -48,6 +48,11 @@ public class AudioTests : GameTest
         Host.Advance(0.5f);
         Assert.False(vo.isPlaying);
         Assert.Null(vo.currentClipName);
+
+        vo.AddClip("mute");
+        vo.AddClip("bye");
+        vo.Play();
+        Assert.Equal("bye", vo.currentClipName);
         AssertNoErrors();
     }
 

@@ -170,6 +170,7 @@ public class GearUpTests : GameTest
             Assert.Equal(item.itemName + "_Standing", Seq(clip));
             Click(m.nextButton);
             if (s == 2) break;
+            m.CycleClosetClothes(1);
             Host.Advance(1.1f);
             Assert.Equal((m.cameraPositions[s + 2].position, m.cameraPositions[s + 2].position, next), (Cam, a.transform.position, m.vo.currentClipName));
         }

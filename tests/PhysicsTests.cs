@@ -171,7 +171,7 @@ public class PhysicsTests : GameTest
         Host.Advance(1.1f);
         Assert.True(obj.activeSelf);
 
-        Make<CircleCollider2D>("Second").transform.position = new Vector3(-1.2f, 0f, 0f);
+        Make<BoxCollider2D>("Second").transform.position = new Vector3(-1.2f, 0f, 0f);
         Host.Advance(0.5f);
         Assert.False(obj.activeSelf);
         Assert.Equal(new[] { 1, 1 }, count);
@@ -269,13 +269,15 @@ public class PhysicsTests : GameTest
         AssertNoErrors();
     }
 
-    [Fact]
-    public void DrawTrenchClearsCollidersUnderTheBrushAndStampsTheStencil()
+    [Theory]
+    [InlineData(1280, 720)]
+    [InlineData(640, 360)]
+    public void DrawTrenchClearsCollidersUnderTheBrushAndStampsTheStencil(int w, int h)
     {
         MainCamera();
-        var material = new Material(Shader.Find("Trench")) { mainTexture = new Texture2D(1280, 720) };
-        var (stencil, brush) = (new Texture2D(1280, 720), new Texture2D(4, 4));
-        stencil.SetPixels(Enumerable.Repeat(Color.white, 1280 * 720).ToArray());
+        var material = new Material(Shader.Find("Trench")) { mainTexture = new Texture2D(w, h) };
+        var (stencil, brush) = (new Texture2D(w, h), new Texture2D(4, 4));
+        stencil.SetPixels(Enumerable.Repeat(Color.white, w * h).ToArray());
         brush.SetPixels(Enumerable.Repeat(Color.black, 16).ToArray());
         var ground = Make<BoxCollider>("Ground");
         ground.size = new Vector3(12.8f, 7.2f, 0.1f);
@@ -290,11 +292,11 @@ public class PhysicsTests : GameTest
 
         Assert.Equal(new[] { false, true, true }, cells.Select(c => c.activeSelf));
         RenderTexture.active = (RenderTexture)material.GetTexture("_Stencil");
-        var read = new Texture2D(1280, 720);
-        read.ReadPixels(new Rect(0, 0, 1280, 720), 0, 0);
+        var read = new Texture2D(w, h);
+        read.ReadPixels(new Rect(0, 0, w, h), 0, 0);
         RenderTexture.active = null;
-        Assert.Equal(Color.black, read.GetPixel(640, 360));
-        Assert.Equal(Color.white, read.GetPixel(640 + (int)trench.paintRadius, 360));
+        Assert.Equal(Color.black, read.GetPixel(w / 2, h / 2));
+        Assert.Equal(Color.white, read.GetPixel(w / 2 + (int)trench.paintRadius, h / 2));
         AssertNoErrors();
     }
 

@@ -54,6 +54,12 @@ public class UiTests : GameTest
         if (!useTarget) drag.ReturnToInitialPosition(0.5f);
         Host.Advance(1.1f);
         Close(useTarget ? target.position : Vector3.zero, drag.transform.position);
+
+        drag.OnPointerDown(Pointer(0f));
+        drag.SetInteractiable(false);
+        drag.OnPointerUp(Pointer(0f));
+        Host.Step();
+        Assert.Equal(3, count[1]);
         AssertNoErrors();
     }
 
