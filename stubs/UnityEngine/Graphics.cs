@@ -18,9 +18,9 @@ namespace UnityEngine
             {
                 // The loaded projection takes the rect to -1..1, which spans the target's pixels.
                 float sx = m.m00 * dest.width / 2f, sy = m.m11 * dest.height / 2f;
-                screenRect = new Rect((screenRect.x * m.m00 + m.m03 + 1f) * dest.width / 2f, (screenRect.y * m.m11 + m.m13 + 1f) * dest.height / 2f, screenRect.width * sx, screenRect.height * sy);
+                screenRect = new Rect(screenRect.x * sx + (m.m03 + 1f) * dest.width / 2f, screenRect.y * sy + (m.m13 + 1f) * dest.height / 2f, screenRect.width * sx, screenRect.height * sy);
             }
-            RenderTexture.active?.CopyScaled(texture, (int)screenRect.x, (int)screenRect.y, (int)screenRect.width, (int)screenRect.height);
+            dest?.CopyScaled(texture, (int)screenRect.x, (int)screenRect.y, (int)screenRect.width, (int)screenRect.height);
         }
     }
 }
