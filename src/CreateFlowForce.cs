@@ -66,11 +66,11 @@ public class CreateFlowForce : MonoBehaviour {
         // (0,0) to (0.4,0.3) gives side 0.4 centred at (0.2,0.15).
         float width = Mathf.Abs(startPosition.x - currentPosition.x);
         float height = Mathf.Abs(startPosition.y - currentPosition.y);
-        float lower = Mathf.Max(width, height);
+        float side = Mathf.Max(width, height);
 
-        GameObject instance = (GameObject)Instantiate(segmentTemplate, midPoint, Quaternion.identity);
+        GameObject instance = Instantiate(segmentTemplate, midPoint, Quaternion.identity);
         BoxCollider2D bc = instance.GetComponent<BoxCollider2D>();
-        bc.size = new Vector2(lower, lower);
+        bc.size = new Vector2(side, side);
         AreaEffector2D ae = instance.GetComponent<AreaEffector2D>();
 
         float angle = SignedAngle(Vector2.zero, currentPosition - startPosition);

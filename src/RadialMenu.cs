@@ -82,7 +82,7 @@ public class RadialMenu : MonoBehaviour
         {
             sortedWedges[i] = wedges[i];
             wedgeCurrentRotations[i] = integerQuotient(totalRotation + wedgeRotationOffsets[i], wedgeRotationRange);
-            wedgeFullRotations[i] = wedgeCurrentRotations[i] - 0;
+            wedgeFullRotations[i] = wedgeCurrentRotations[i];
             activitySets[wedgeContentIndex[i]].transform.SetParent(wedges[i].transform, false);
             activitySets[wedgeContentIndex[i]].SetActive(true);
         }

@@ -8,7 +8,7 @@ public class ShowEffectorForce : MonoBehaviour {
 		Vector2 testForce = new Vector2 (Mathf.Sin ((effector.forceAngle + 90.0f) * Mathf.Deg2Rad) * effector.forceMagnitude, Mathf.Sin (effector.forceAngle * Mathf.Deg2Rad) * effector.forceMagnitude);
 
 		Gizmos.color = Color.blue;
-		Gizmos.DrawLine(transform.position, (Vector3)((Vector2)transform.position + testForce));
+		Gizmos.DrawLine(transform.position, (Vector2)transform.position + testForce);
 
 	}
 }

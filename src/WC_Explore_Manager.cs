@@ -91,13 +91,13 @@ public class WC_Explore_Manager : MonoBehaviour {
                 break;
         }
 
-        GameObject thermLeft = (GameObject) Instantiate(thermToSpawn);
+        GameObject thermLeft = Instantiate(thermToSpawn);
         thermLeft.transform.SetParent(digitalThermometer.transform.parent, false);
         thermLeft.transform.localPosition = thermometerButtons[numericType].transform.localPosition;
         thermLeft.GetComponent<RectTransform>().DOAnchorPos(thermometerPositions[0].localPosition, 0.5f);
 
 
-        GameObject thermRight = (GameObject) Instantiate(thermToSpawn);
+        GameObject thermRight = Instantiate(thermToSpawn);
         thermRight.transform.SetParent(digitalThermometer.transform.parent, false);
         thermRight.transform.localPosition = thermometerButtons[numericType].transform.localPosition;
         thermRight.GetComponent<RectTransform>().DOAnchorPos(thermometerPositions[1].localPosition, 0.5f);

@@ -67,7 +67,7 @@ namespace VELVATIX.Trampoline
 
 		private void AddLargeFeatureBlock(MoreAppsViewBlock theViewBlock)
 		{
-			GameObject tempObject = Instantiate(largeFeaturePrefab) as GameObject;
+			GameObject tempObject = Instantiate(largeFeaturePrefab);
 			tempObject.transform.parent = verticalScrollParentObject.transform;
 			tempObject.transform.localPosition = new Vector3(0, currentYPosition, 0);
 			LargeFeatureView largeFeatureView = tempObject.GetComponent<LargeFeatureView>();
@@ -86,7 +86,7 @@ namespace VELVATIX.Trampoline
 
 		private void AddSplitFeatureBlock(MoreAppsViewBlock theViewBlock)
 		{
-			GameObject tempObject = Instantiate(splitFeaturePrefab) as GameObject;
+			GameObject tempObject = Instantiate(splitFeaturePrefab);
 			tempObject.transform.parent = verticalScrollParentObject.transform;
 			tempObject.transform.localPosition = new Vector3(0, currentYPosition, 0);
 			SplitFeatureView splitFeatureView = tempObject.GetComponent<SplitFeatureView>();
@@ -110,7 +110,7 @@ namespace VELVATIX.Trampoline
 
 		private void AddPanelBlock(MoreAppsViewBlock theViewBlock)
 		{
-			GameObject tempObject = Instantiate(panelPrefab) as GameObject;
+			GameObject tempObject = Instantiate(panelPrefab);
 			tempObject.transform.parent = verticalScrollParentObject.transform;
 			tempObject.transform.localPosition = new Vector3(0, currentYPosition, 0);
 			PanelView panelView = tempObject.GetComponent<PanelView>();

@@ -54,7 +54,7 @@ namespace VELVATIX.Trampoline
 			settingsDictionary = new Dictionary<TopBarButtonType, TopBarButtonSettings>();
 
 			
-			int length = (int) System.Enum.GetNames(typeof(TopBarButtonType)).Length;
+			int length = System.Enum.GetNames(typeof(TopBarButtonType)).Length;
 
 			for (int i = 0; i < length; i++)
 			{
