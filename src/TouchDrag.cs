@@ -131,7 +131,7 @@ public class TouchDrag : MonoBehaviour, IPointerDownHandler, IPointerUpHandler {
 		if(rotate)
 		{
 			angle = Mathf.Atan2(Input.mousePosition.y,Input.mousePosition.x);
-			float rotateAngle = 57.29578f * angle;
+			float rotateAngle = Mathf.Rad2Deg * angle;
 			if(rotateAngle > 20f && rotateAngle < 70f)
 			{
 				transform.rotation = Quaternion.Euler(0,0,rotateAngle - 20f);
