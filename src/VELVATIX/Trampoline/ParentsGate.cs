@@ -10,7 +10,6 @@ namespace VELVATIX.Trampoline
 	public class ParentsGate : MonoBehaviour
 	{
 		public enum State { Inactive, Pulled = Inactive, Pushed, BeingPulled }
-		public static class GateState { public const State Closed = State.Inactive; }
 		public enum SuccessAction { OpenURL }
 
 		public static State state;

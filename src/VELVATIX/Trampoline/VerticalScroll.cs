@@ -86,7 +86,7 @@ namespace VELVATIX.Trampoline
 	    {
 		return;
 	    }
-	    if (ParentsGate.state != ParentsGate.GateState.Closed)
+	    if (ParentsGate.state != ParentsGate.State.Inactive)
 	    {
 		return;
 	    }
@@ -110,7 +110,7 @@ namespace VELVATIX.Trampoline
 	    {
 		return;
 	    }
-	    if (ParentsGate.state != ParentsGate.GateState.Closed)
+	    if (ParentsGate.state != ParentsGate.State.Inactive)
 	    {
 		return;
 	    }
@@ -159,7 +159,7 @@ namespace VELVATIX.Trampoline
 	    {
 		return;
 	    }
-	    if (ParentsGate.state != ParentsGate.GateState.Closed)
+	    if (ParentsGate.state != ParentsGate.State.Inactive)
 	    {
 		return;
 	    }
