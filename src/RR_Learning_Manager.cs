@@ -59,8 +59,8 @@ public class RR_Learning_Manager : MonoBehaviour
     {
 
 
-        ParticleSystem.EmissionModule ring = confetti.emission;
-        ring.rateOverTime = 0;
+        ParticleSystem.EmissionModule emission = confetti.emission;
+        emission.rateOverTime = 0;
         confettiSound = confetti.GetComponent<AudioSource>();
 
         vo.PlayClip("intro", 0f, true);
@@ -294,8 +294,8 @@ public class RR_Learning_Manager : MonoBehaviour
 
         confetti.transform.position = new Vector2(finishLine.transform.position.x, confetti.transform.position.y);
 
-        ParticleSystem.EmissionModule ring = confetti.emission;
-        ring.rateOverTime = 100;
+        ParticleSystem.EmissionModule emission = confetti.emission;
+        emission.rateOverTime = 100;
         confettiReleased = true;
 
         if (confettiSound != null)
@@ -304,7 +304,7 @@ public class RR_Learning_Manager : MonoBehaviour
         }
 
         yield return new WaitForSeconds(2);
-        ring.rateOverTime = 0;
+        emission.rateOverTime = 0;
     }
 
     IEnumerator WaitAndReset(float delay) {

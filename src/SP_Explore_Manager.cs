@@ -56,7 +56,7 @@ public class SP_Explore_Manager : MonoBehaviour
     float sunXPos;
     float sunYPos;
 
-    Vector2 adjustedWorldPos = new Vector2(0.5f, 0.5f);
+    Vector2 adjustedViewportPos = new Vector2(0.5f, 0.5f);
 
     public VOManager vo;
     public PlayRandomSound popEffects;
@@ -98,7 +98,7 @@ public class SP_Explore_Manager : MonoBehaviour
             UpdateSunPosition();
         }
         UpdateGAFShadows();
-        completion = (1f * (sun.transform.position.y - bottomLeft.position.y)) / sunArcRadius;
+        completion = (sun.transform.position.y - bottomLeft.position.y) / sunArcRadius;
         if (completion > 0.98f && !itsHighNoon)
         {
             timeAtHighNoon += Time.deltaTime;
@@ -154,7 +154,7 @@ public class SP_Explore_Manager : MonoBehaviour
     }
     private void OnMouseDrag()
     {
-        adjustedWorldPos = Camera.main.ScreenToViewportPoint(Input.mousePosition);
+        adjustedViewportPos = Camera.main.ScreenToViewportPoint(Input.mousePosition);
     }
     private void OnMouseUp()
     {
@@ -175,7 +175,7 @@ public class SP_Explore_Manager : MonoBehaviour
     }
     void UpdateSunPosition()
     {
-        float normalizedX = (adjustedWorldPos.x - bottomLeftScreen.x) / (topRightScreen.x - bottomLeftScreen.x);
+        float normalizedX = (adjustedViewportPos.x - bottomLeftScreen.x) / (topRightScreen.x - bottomLeftScreen.x);
         float t = Mathf.Clamp(Mathf.Lerp(0, 1, normalizedX), 0f, 1f);
 
         //X Position
@@ -188,7 +188,7 @@ public class SP_Explore_Manager : MonoBehaviour
         sun.transform.position = new Vector3(sunXPos, sunYPos, sun.transform.position.z);
 
 
-        completion = (1f * (sun.transform.position.y - bottomLeft.position.y)) / sunArcRadius;
+        completion = (sun.transform.position.y - bottomLeft.position.y) / sunArcRadius;
         if (sun.transform.position.y < bottomLeft.position.y)
         {
             scaleY = maxScale.y;
@@ -262,13 +262,13 @@ public class SP_Explore_Manager : MonoBehaviour
         yield return new WaitForSeconds(10f);
         isBeingDragged = true;
         float duration = 25f;
-        float partialTime = duration * (1 - adjustedWorldPos.x);
-        Vector2 startPos = adjustedWorldPos;
+        float partialTime = duration * (1 - adjustedViewportPos.x);
+        Vector2 startPos = adjustedViewportPos;
         sunTweenSequence = DOTween.Sequence();
         sunTweenSequence.SetLoops(-1);
-        sunTweenSequence.Append(DOTween.To(() => adjustedWorldPos, x => adjustedWorldPos = x, new Vector2(topRightScreen.x, 1f), partialTime).SetEase(Ease.OutSine));
-        sunTweenSequence.Append(DOTween.To(() => adjustedWorldPos, x => adjustedWorldPos = x, new Vector2(bottomLeftScreen.x, 1f), duration).SetEase(Ease.InOutSine));
-        sunTweenSequence.Append(DOTween.To(() => adjustedWorldPos, x => adjustedWorldPos = x, startPos, duration - partialTime).SetEase(Ease.InSine));
+        sunTweenSequence.Append(DOTween.To(() => adjustedViewportPos, x => adjustedViewportPos = x, new Vector2(topRightScreen.x, 1f), partialTime).SetEase(Ease.OutSine));
+        sunTweenSequence.Append(DOTween.To(() => adjustedViewportPos, x => adjustedViewportPos = x, new Vector2(bottomLeftScreen.x, 1f), duration).SetEase(Ease.InOutSine));
+        sunTweenSequence.Append(DOTween.To(() => adjustedViewportPos, x => adjustedViewportPos = x, startPos, duration - partialTime).SetEase(Ease.InSine));
     }
 
     IEnumerator SunMoveTimeout()

@@ -48,7 +48,7 @@ public class SP_Learning_Manager : MonoBehaviour
     Vector2 sunInitialPos;
     float sunXPos;
     float sunYPos;
-    Vector2 adjustedWorldPos = new Vector2(0.5f, 0.5f);
+    Vector2 adjustedViewportPos = new Vector2(0.5f, 0.5f);
 
     AudioSource source;
     Coroutine timeout;
@@ -204,7 +204,7 @@ public class SP_Learning_Manager : MonoBehaviour
     }
     private void OnMouseDrag()
     {
-        adjustedWorldPos = cam.ScreenToViewportPoint(Input.mousePosition);
+        adjustedViewportPos = cam.ScreenToViewportPoint(Input.mousePosition);
     }
     private void OnMouseUp()
     {
@@ -214,7 +214,7 @@ public class SP_Learning_Manager : MonoBehaviour
 
     void UpdateSunPosition()
     {
-        float normalizedX = (adjustedWorldPos.x - bottomLeftScreen.x) / (topRightScreen.x - bottomLeftScreen.x);
+        float normalizedX = (adjustedViewportPos.x - bottomLeftScreen.x) / (topRightScreen.x - bottomLeftScreen.x);
         float t = Mathf.Clamp(Mathf.Lerp(0, 1, normalizedX), 0f, 1f);
 
         //X Position
@@ -233,7 +233,7 @@ public class SP_Learning_Manager : MonoBehaviour
         sun.transform.position = new Vector3(sunXPos, sunYPos, sun.transform.position.z);
 
 
-        completion = (1f * (sun.transform.position.y - bottomLeft.position.y)) / sunArcRadius;
+        completion = (sun.transform.position.y - bottomLeft.position.y) / sunArcRadius;
         if (sun.transform.position.y < bottomLeft.position.y)
         {
             scaleY = maxScale.y;
@@ -256,7 +256,6 @@ public class SP_Learning_Manager : MonoBehaviour
 
         currentShadowColor = new Color(0f, 0f, 0f, maxScale.y - shadowScale.y);
         currentShadowColor = Color.Lerp(darkestShadowColor, lightestShadowColor, shadowScale.y / maxScale.y);
-        float tsr = (sun.transform.position.x - bottomLeft.position.x) / (topRight.position.x - bottomLeft.position.x);
 
         if (skyColors.Length > 1)
         {
@@ -320,13 +319,13 @@ public class SP_Learning_Manager : MonoBehaviour
         yield return new WaitForSeconds(10f);
         isBeingDragged = true;
         float duration = 25f;
-        float partialTime = duration * (1 - adjustedWorldPos.x);
-        Vector2 startPos = adjustedWorldPos;
+        float partialTime = duration * (1 - adjustedViewportPos.x);
+        Vector2 startPos = adjustedViewportPos;
         sunTweenSequence = DOTween.Sequence();
         sunTweenSequence.SetLoops(-1);
-        sunTweenSequence.Append(DOTween.To(() => adjustedWorldPos, x => adjustedWorldPos = x, new Vector2(topRightScreen.x, 1f), partialTime).SetEase(Ease.OutSine));
-        sunTweenSequence.Append(DOTween.To(() => adjustedWorldPos, x => adjustedWorldPos = x, new Vector2(bottomLeftScreen.x, 1f), duration).SetEase(Ease.InOutSine));
-        sunTweenSequence.Append(DOTween.To(() => adjustedWorldPos, x => adjustedWorldPos = x, startPos, duration - partialTime).SetEase(Ease.InSine));
+        sunTweenSequence.Append(DOTween.To(() => adjustedViewportPos, x => adjustedViewportPos = x, new Vector2(topRightScreen.x, 1f), partialTime).SetEase(Ease.OutSine));
+        sunTweenSequence.Append(DOTween.To(() => adjustedViewportPos, x => adjustedViewportPos = x, new Vector2(bottomLeftScreen.x, 1f), duration).SetEase(Ease.InOutSine));
+        sunTweenSequence.Append(DOTween.To(() => adjustedViewportPos, x => adjustedViewportPos = x, startPos, duration - partialTime).SetEase(Ease.InSine));
     }
 
     IEnumerator AskQuestion()

@@ -58,7 +58,7 @@ namespace VELVATIX.Trampoline
 
 			for (int i = 0; i < numberOfPanels; i++)
 			{
-				GameObject tempObject = Instantiate(indicatorPrefab) as GameObject;
+				GameObject tempObject = Instantiate(indicatorPrefab);
 				tempObject.transform.parent = indicatorParent;
 
 				Vector3 tempPosition = Vector3.zero;
@@ -150,7 +150,6 @@ namespace VELVATIX.Trampoline
 				return;
 			}
 
-			float lastScrollPosition = currentScrollPosition;
 			currentScrollPosition = theTouchInfo.position.x;
 
 			if (state == State.WaitingForDrag)
