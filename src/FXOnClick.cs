@@ -6,7 +6,7 @@ using UnityEngine.EventSystems;
 /// This component is used to create point and clik wanderer behavior on mobile devices.
 /// It has optional componets to play spawn particles in the position clicked and to play an anim in the center of a prop for feedback
 /// </summary>
-public partial class FXOnClick : MonoBehaviour {
+public class FXOnClick : MonoBehaviour {
     public bool moveSelf = false;
 
     public ParticleSystem particleEffect;
