@@ -1,4 +1,4 @@
-// Job 40: voice-over queue, music and overlays, narration playlist, random sounds.
+// Audio: voice-over queue, music and overlays, narration playlist, random sounds.
 using System.Collections.Generic;
 using System.Linq;
 using StandIn;

@@ -1,4 +1,4 @@
-// Gear Up (jobs 23-25): dressing for the weather, umbrellas in the rain, weather scenes, postcards. Its scene helpers serve WeatherTests too.
+// Gear Up: dressing for the weather, umbrellas in the rain, weather scenes, postcards. Its scene helpers serve WeatherTests too.
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;

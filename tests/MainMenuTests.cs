@@ -1,4 +1,4 @@
-// Jobs 1-7: title screen, menu wheel, launching activities, persistent buttons, language, scene hops, analytics.
+// Title, menu and navigation: title screen, menu wheel, launching activities, persistent buttons, language, scene hops, analytics.
 using System;
 using System.Linq;
 using StandIn;
@@ -31,7 +31,7 @@ public class MainMenuTests : GameTest
     static string[] Events() => MainMenuScene.Current.Tracker.events
         .Select(e => e.GetEventCategory() + "/" + e.GetEventAction() + "/" + e.GetEventLabel()).ToArray();
 
-    // Job 1 -----------------------------------------------------------------------------------------------
+    // Title screen ----------------------------------------------------------------------------------------
 
     (PlayButton play, ScreenFade fade, MeshRenderer shown, MeshRenderer background, LocalizedTitleScreen title) Title()
     {
@@ -127,7 +127,7 @@ public class MainMenuTests : GameTest
         Assert.NotEqual(ScreenFade.FadeDirection.In, t.fade.fadeDirection);
     }
 
-    // Job 2 -----------------------------------------------------------------------------------------------
+    // Menu wheel ------------------------------------------------------------------------------------------
 
     [Theory]
     [InlineData(1)]
@@ -174,7 +174,7 @@ public class MainMenuTests : GameTest
         Assert.Equal(0f, m.Wheel.signedAngle(m.ActivitySets[(int)now].transform.parent.localEulerAngles.z), 2);
     }
 
-    // Job 3 -----------------------------------------------------------------------------------------------
+    // Launch an activity ----------------------------------------------------------------------------------
 
     [Fact]
     public void PickingAGameLoadsItsLevelWithFadeSoundLoadingGraphicMovieAndEvent()
@@ -233,7 +233,7 @@ public class MainMenuTests : GameTest
         Assert.Contains("Sticker Book/" + MainMenuScene.EnglishNames[(int)Middle(m)] + "/", Events());
     }
 
-    // Job 4 -----------------------------------------------------------------------------------------------
+    // Persistent buttons ----------------------------------------------------------------------------------
 
     [Fact]
     public void BackFromALevelReturnsToTheMenuKeepingTheWheelOrder()
@@ -308,7 +308,7 @@ public class MainMenuTests : GameTest
         Assert.Equal(0, PlayerPrefs.GetInt("ReturnToParents", -1));
     }
 
-    // Job 5 -----------------------------------------------------------------------------------------------
+    // Language --------------------------------------------------------------------------------------------
 
     [Fact]
     public void LanguageSwitchChangesEverySpriteAndTextAndSurvivesARestart()
@@ -346,7 +346,7 @@ public class MainMenuTests : GameTest
         Assert.Equal(MainMenuScene.EnglishNames[(int)Middle(m)], m.SectionTitleText.text);
     }
 
-    // Job 6 -----------------------------------------------------------------------------------------------
+    // Scene hops ------------------------------------------------------------------------------------------
 
     [Theory]
     [InlineData(0, "NextScene", 1)]
@@ -391,7 +391,7 @@ public class MainMenuTests : GameTest
         AssertNoErrors();
     }
 
-    // Job 7 -----------------------------------------------------------------------------------------------
+    // Analytics -------------------------------------------------------------------------------------------
 
     [Fact]
     public void ParentsAndJournalEventsReachAnalyticsWithReadableNames()

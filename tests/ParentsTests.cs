@@ -1,4 +1,4 @@
-// The parents' area (jobs 8-10): panel, tips and activities read from Resources/Parents, the journal.
+// The parents' area: panel, tips and activities read from Resources/Parents, the journal.
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -1,4 +1,4 @@
-// Jobs 34-37: forces, despawning, physics events, drawing in the world.
+// Physics: forces, despawning, physics events, drawing in the world.
 using System.Linq;
 using StandIn;
 using UnityEngine;

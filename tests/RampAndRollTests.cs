@@ -1,4 +1,4 @@
-// Ramp and Roll (jobs 14-18): learning, explore, golf, log book, rolling drag.
+// Ramp and Roll: learning, explore, golf, log book, rolling drag.
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;

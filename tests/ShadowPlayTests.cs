@@ -1,4 +1,4 @@
-// Jobs 19-22: Shadow Play learning, explore, up close, and the shadow helpers.
+// Shadow Play: learning, explore, up close, and the shadow helpers.
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -1,4 +1,4 @@
-// Jobs 11-13: the sticker book's stickers, drawing and saved page.
+// Sticker book: stickers, drawing and the saved page.
 using System;
 using System.Linq;
 using System.Reflection;

@@ -1,4 +1,4 @@
-// Trampoline layer (jobs 42-48): layout, More Apps from the stand-in server, scrolling, parents gate, top bar, station data.
+// Trampoline layer: layout, More Apps from the stand-in server, scrolling, parents gate, top bar, station data.
 using System;
 using System.Diagnostics;
 using System.Linq;

@@ -1,4 +1,4 @@
-// Jobs 38, 39, 41: dragging and tapping, UI pieces, utilities.
+// Dragging and tapping, UI pieces, utilities.
 using System.Linq;
 using GAF.Core;
 using StandIn;

@@ -1,4 +1,4 @@
-// Waterways (issue 13, jobs 30-33): the learning, explore and pool scenes and the water pieces.
+// Waterways: the learning, explore and pool scenes and the water pieces.
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -1,4 +1,4 @@
-// Weather Control (jobs 26-29): seasons and precipitation, thermometers, dressing by temperature, colour cycling.
+// Weather Control: seasons and precipitation, thermometers, dressing by temperature, colour cycling.
 using System.Linq;
 using StandIn;
 using UnityEngine;
