@@ -146,7 +146,7 @@ public class MainMenuScene
         persistent.dragUtil = pui.AddComponent<DragThresholdUtil>();
         var back = MakeButton("BackButton", pui.transform, persistent.OnBackButton);
         var parentsBtn = MakeButton("ParentsButton", pui.transform, persistent.OnParentsButton);
-        var info = MakeButton("InfoButton", pui.transform, persistent.OnInfoButton);
+        MakeButton("InfoButton", pui.transform, persistent.OnInfoButton);
         persistent.backButton = back.gameObject;
         persistent.parentsButton = parentsBtn.gameObject;
 

@@ -81,7 +81,7 @@ public class ShadowPlayTests : GameTest
         var scenes = new[] { Scene("scene1"), Scene("scene2") };
         var m = Make<SP_Learning_Manager>("Sun");
         m.gameObject.AddComponent<CircleCollider2D>();
-        typeof(SP_Learning_Manager).GetField("cam", (System.Reflection.BindingFlags)36).SetValue(m, cam);
+        typeof(SP_Learning_Manager).GetField("cam", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(m, cam);
         (m.uiDrawer, m.sun, m.sky, m.shadowMaterial, m.learningScenes) = (Drawer(), m.gameObject, Make<SpriteRenderer>("Sky"), Mat(), scenes);
         (m.sunsetTintColor, m.lightestShadowColor, m.darkestShadowColor, m.skyColors) = (Sunset, Light, Dark, Skies);
         (m.bottomLeft, m.topRight) = (At("BottomLeft", -5, 0), At("TopRight", 5, 3));
@@ -380,9 +380,9 @@ public class ShadowPlayTests : GameTest
         var rt = sprite.GetComponent<Camera>().targetTexture;
         Assert.Equal((Screen.width, Screen.height), (rt.width, rt.height));
         Assert.Equal(rt.width, sprite.rend.sprite.texture.width);
-        var rt2 = render.GetComponent<Camera>().targetTexture;
-        Assert.Same(rt2, render.renderMaterial.mainTexture);
-        Assert.Equal(Screen.height, rt2.height);
+        var shadowTexture = render.GetComponent<Camera>().targetTexture;
+        Assert.Same(shadowTexture, render.renderMaterial.mainTexture);
+        Assert.Equal(Screen.height, shadowTexture.height);
 
         var gaf = Make<GAFShadowObject>();
         gaf.mainMaterial = new[] { Mat(), Mat() };

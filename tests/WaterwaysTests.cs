@@ -145,7 +145,7 @@ public class WaterwaysTests : GameTest
             s.setupVO = "setup" + (i + 1);
             s.waterTargetPosition = Obj("Target", s.transform, 2 + i, -3).transform;
             s.possibleObjects = new GameObject[0];
-            m.itemList.Add(new WW_Learning_Manager.FenceObjectGroup { fenceItem = Fence(root, i, m.OnFenceItemDrag, w => m.OnFenceItemDrop(w)), trayItem = Tray(m.choiceDrawer, i, m.AddItemToScene) });
+            m.itemList.Add(new WW_Learning_Manager.FenceObjectGroup { fenceItem = Fence(root, i, m.OnFenceItemDrag, m.OnFenceItemDrop), trayItem = Tray(m.choiceDrawer, i, m.AddItemToScene) });
         }
         m.sceneList[0].possibleObjects = m.itemList.Select(g => g.trayItem).ToArray();
         var drop = Obj("Drop", null, 0, 0, false);

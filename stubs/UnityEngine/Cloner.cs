@@ -52,7 +52,7 @@ namespace StandIn
         GameObject Build(GameObject src)
         {
             var st = src.transform;
-            Transform t = st is RectTransform srt ? new RectTransform() : new Transform();
+            Transform t = st is RectTransform ? new RectTransform() : new Transform();
             var go = new GameObject(src.name, t, src.activeSelf) { layer = src.layer, tag = src.tag };
             t.CopyLocal(st);
             if (t is RectTransform rt) rt.CopyRect((RectTransform)st);
@@ -68,8 +68,7 @@ namespace StandIn
             }
             foreach (var child in st.children)
             {
-                var cg = Build(child.gameObject);
-                cg.transform.SetParent(t, false);
+                Build(child.gameObject).transform.SetParent(t, false);
             }
             return go;
         }

@@ -38,7 +38,7 @@ namespace UnityEngine
             {
                 var b = f.GetComponent<Rigidbody2D>();
                 if (!f.enabled || b == null) continue;
-                b.AddForce(f.force + (Vector2)(b.transform.rotation * (Vector3)f.relativeForce));
+                b.AddForce(f.force + (Vector2)(b.transform.rotation * f.relativeForce));
             }
             foreach (var b in bodies) b.Step(step);
 
